@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Janus.Windows.Common;
 using Janus.Windows.GridEX;
-using JPK.V7M.WSDL;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using System.IO.Compression;
@@ -13,8 +12,6 @@ using Microsoft.WindowsAzure.Storage.Blob;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
-using static JPK.Ksef2;
-using static JPK.Ksef2.klasyKsef;
 using System.Data.SqlClient;
 
 namespace JPK

@@ -1,10 +1,7 @@
 using Janus.Windows.UI;
 using Janus.Windows.UI.Dock;
 using Janus.Windows.UI.TabbedMdi;
-using JanusUI;
-using JPK.Properties;
 using JPKdll;
-using LicenseServer;
 using LicenseServerConnector;
 using MAPRegon;
 using System;

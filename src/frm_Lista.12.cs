@@ -1,4 +1,3 @@
-using JPK.JPK_V7M;
 using System;
 using System.Data;
 using System.Data.SqlClient;

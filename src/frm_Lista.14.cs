@@ -1,7 +1,6 @@
 using Janus.Windows.CalendarCombo;
 using Janus.Windows.GridEX;
 using Janus.Windows.GridEX.EditControls;
-using JPK.edycje;
 using JPK.Obiekty_JPK;
 using System.Collections.Generic;
 using System.Data.SqlClient;

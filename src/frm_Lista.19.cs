@@ -20,7 +20,7 @@ namespace JPK
 		{
 			bool result = true;
 			Delegate @delegate = BaseData.DelegatWalidacja;
-			Excel.Application excel = (Excel.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+			Excel.Application excel = new Excel.Application();
 			excel.Visible = false;
 			Excel.Workbook workbook = excel.Workbooks.Open(sExcelFileName, Type.Missing, Type.Missing, true, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 			Excel.Worksheet worksheet = (Excel.Worksheet)workbook.Worksheets[1];
@@ -117,7 +117,7 @@ namespace JPK
 							if (array.GetValue(wiersz, 12) == null || (array.GetValue(wiersz, 34) != null && array.GetValue(wiersz, 34).ToString() == "CR"))
 							{
 								sprzedaz["IdNaglowka"] = -1;
-								Arkusz arkusz = new Arkusz(this.tp_TypJPK);
+								Arkusz arkusz = new Arkusz(tp_TypJPK);
 								arkusz.PrzeliczLP(sprzedaz["IdNaglowka"].ToString());
 							}
 							else
@@ -740,7 +740,7 @@ namespace JPK
 									sprzedaz["K_35"] = Convert.ToDouble(array.GetValue(wiersz, 11));
 								}
 								sprzedaz["K_36"] = 0;
-								Arkusz arkusz = new Arkusz(this.tp_TypJPK);
+								Arkusz arkusz = new Arkusz(tp_TypJPK);
 								arkusz.PrzeliczLP(this.iIdNaglowkaGlobal.ToString());
 								this._Ds.Tables["Sprzedaz"].Rows.Add(sprzedaz);
 							}

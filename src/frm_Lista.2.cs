@@ -1,4 +1,3 @@
-using JPK.Code;
 using Janus.Windows.GridEX;
 using LicenseServerModels;
 using Newtonsoft.Json;

@@ -16,7 +16,6 @@ using MAPRegon;
 
 
 using JPK;
-using JPK4_Win;
 using LicenseServerConnector;
 using LicenseServerModels;
 using IronPdf;

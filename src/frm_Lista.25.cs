@@ -21,7 +21,7 @@ namespace JPK
             bool blnCzyPrzepisany = true;
             Delegate dlgt = BaseData.DelegatWalidacja;
             Microsoft.Office.Interop.Excel.Application excelApp =
-                (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(System.Runtime.InteropServices.Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+                new Microsoft.Office.Interop.Excel.Application();
             excelApp.Visible = false;
             Workbook excelWorkbook = excelApp.Workbooks.Open(sExcelFileName, Type.Missing, Type.Missing, true, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
             Worksheet excelSheet = (Worksheet)excelWorkbook.Worksheets[1];

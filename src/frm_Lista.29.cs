@@ -9,7 +9,6 @@ using System.Linq;
 using System.Security.Cryptography.Xml;
 using System.Security.Cryptography.X509Certificates;
 using Newtonsoft.Json;
-using ApiClient;
 
 namespace JPK
 {

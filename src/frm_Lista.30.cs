@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.XPath;
 using Janus.Windows.GridEX;
-using JPK7;
 using JPK;
 using LicenseServerConnector;
 using LicenseServerModels;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using Janus.Windows.GridEX;
-using JPK_EKSPORT_STD;
 using System.Net.NetworkInformation;
 using System.CodeDom;
 

@@ -317,9 +317,9 @@ namespace JPK
         private void mnu_PlikJPK_Click(object sender, EventArgs e)
         {
             if (tp_TypJPK == TypyJPK.JPK_VAT)
-                mnu_importDanychTALRITIA_CORPORATE_OUTSOURCING_QUAVIVELExcelToolStripMenuItem.Visible = false;
+                mnu_importDanychTALRITIA_CORPORATE_OUTSOURCING_ZMSExcelToolStripMenuItem.Visible = false;
             else
-                mnu_importDanychTALRITIA_CORPORATE_OUTSOURCING_QUAVIVELExcelToolStripMenuItem.Visible = true;
+                mnu_importDanychTALRITIA_CORPORATE_OUTSOURCING_ZMSExcelToolStripMenuItem.Visible = true;
         }
 
         /// <summary>

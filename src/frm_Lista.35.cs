@@ -1,5 +1,4 @@
 using Janus.Windows.GridEX;
-using JPK.Properties;
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;

@@ -10,17 +10,6 @@ namespace JPK
 {
     public partial class frm_Lista : Form
     {
-        private GridEX gridEXNaglowek;
-        private Label lab_Bufor;
-        private ContextMenuStrip mnu_PPM;
-        private ToolStripMenuItem mnu_ST;
-        private ToolStripMenuItem mnu_PrzypiszDoOKresu;
-        private ToolStripMenuItem mnu_cofnijPrzypisanieJakoZakupŚrodkaTrwałegoToolStripMenuItem;
-        private int iIdNaglowkaGlobal;
-        private GridEX gridEX_fa_faktura;
-        private GridEX gridEX_fa_FakturaWiersz;
-        private GridEX gridEX_V7_Sprzedaz;
-        private GridEX gridEX_V7_Deklaracja;
 
         private void gridEX_V7_Deklaracja_MouseClick(object sender, MouseEventArgs e)
         {

@@ -1,4 +1,3 @@
-using JPK.Class;
 using LicenseServerConnector;
 using Microsoft.WindowsAzure.Storage.Auth;
 using Microsoft.WindowsAzure.Storage.Blob;

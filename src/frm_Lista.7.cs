@@ -1,9 +1,6 @@
 using Janus.Windows.GridEX;
 using Janus.Windows.GridEX.EditControls;
 using JPK.Obiekty_JPK;
-using JPK.Roboczy;
-using JPK.Struktura_JPK.OUTBOX_JPK;
-using JPKdll.Models;
 using Microsoft.CSharp.RuntimeBinder;
 using Microsoft.WindowsAzure.Storage.Blob;
 using Microsoft.Xades;

@@ -1,17 +1,8 @@
-using ePlatnik;
-using FirmaExpert;
-using FormatTekstu;
 using LicenseServerConnector.Configuration;
-using Login;
-using LoginModels;
 using MAPRegon;
-using DalletorDataSets;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
-using ODTRozszerzenia;
-using Raporty;
-using SQLTools;
 using System;
 using System.Data;
 using System.Data.SqlClient;
@@ -24,9 +15,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Web;
 using System.Windows.Forms;
-using WorkbookLib;
-using Xades;
-using ZabbixSenderDalletor;
 
 namespace JPK
 {

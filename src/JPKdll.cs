@@ -1,0 +1,4 @@
+namespace JPKdll.Functions
+{
+    public delegate void XmlCreationFailedEventHandler(object sender, System.EventArgs e);
+}

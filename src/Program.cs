@@ -1,0 +1,32 @@
+using System;
+using System.Globalization;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace JPK
+{
+    static class Program
+    {
+        /// <summary>
+        /// Punkt wejścia: kultura polska (kwoty z przecinkiem), ustawienia i baza, potem okno główne.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pl-PL");
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("pl-PL");
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            try
+            {
+                BaseData.Inicjalizuj();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Nie można połączyć się z bazą danych: " + ex.Message, "JPK", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            Application.Run(new frm_MainWindow());
+        }
+    }
+}
