@@ -141,7 +141,7 @@ namespace JPK
                 KeyInfo keyInfo = new KeyInfo();
                 KeyInfoX509Data keyInfoData = new KeyInfoX509Data(Certificate);
                 // Dostawca wymaga dodania informacji wystawcy
-                keyInfoData.AddIssuerSerial(Certificate.IssuerName.ToString(), Certificate.SerialNumber.ToString());
+                keyInfoData.AddIssuerSerial(Certificate.IssuerName.Name, Certificate.SerialNumber.ToString());
                 keyInfoData.IssuerSerials.ToArray();
 
                 keyInfo.AddClause(keyInfoData);
