@@ -15,6 +15,8 @@ namespace JPK
         {
             Thread.CurrentThread.CurrentCulture = new CultureInfo("pl-PL");
             Thread.CurrentThread.CurrentUICulture = new CultureInfo("pl-PL");
+            // Schematy XSD i arkusz UpoSchemat.xsl są wczytywane po nazwie względnej, z katalogu programu.
+            System.IO.Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             try
