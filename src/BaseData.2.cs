@@ -122,6 +122,7 @@ namespace JPK
                 if ((col.Key.StartsWith("K_") || col.Key.StartsWith("P_")) && col.Type == typeof(decimal))
                 {
                     GridEXFormatCondition fc = new GridEXFormatCondition(col, ConditionOperator.NotEqual, 0);
+                    fc.TargetColumn = col;
                     fc.FormatStyle.FontBold = TriState.True;
                     grid.RootTable.FormatConditions.Add(fc);
                 }

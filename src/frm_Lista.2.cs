@@ -43,6 +43,7 @@ namespace JPK
             treeViewFoldery.ExpandAll();
             WypelnijDrzewko();
             //Odśwież listę po minimalizacji na maxa
+            this.MdiParent = BaseData.frm_main_static; // przed Show: pod Mono późniejsza zmiana MdiParent zostawia widoczne kopie przycisków
             this.WindowState = FormWindowState.Minimized;
             this.Show();
             this.WindowState = FormWindowState.Maximized;
@@ -319,7 +320,7 @@ namespace JPK
                 }
                 // The id is taken by column position 1, not by name, so reordering the grid's
                 // columns changes which value is used.
-                string id = rows[0].Cells[1].Value.ToString();
+                string id = rows[0].Cells["Id"].Value.ToString();
 
                 ZaladujSzczegoły(id);
             }

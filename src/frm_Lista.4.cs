@@ -41,7 +41,7 @@ namespace JPK
                 }
 
                 //Zerowanie UPO
-                string sIdNaglowka = list[0].Cells[1].Value.ToString();
+                string sIdNaglowka = list[0].Cells["Id"].Value.ToString();
                 // UPO is reset to 0 and the status icon is cleared before signing, so a receipt
                 // from an earlier submission is not shown for a file that is about to change.
                 BaseData.WstawWartosc("Update tbl_Naglowek set UPO = 0 where id =" + sIdNaglowka);

@@ -22,10 +22,6 @@ namespace JPK
             // shows them again when returning to the list.
             PrzyciskiMenuVisible(false);
 
-            // Podmiot columns are set up before the new data set is bound, so they depend on the
-            // type returned by PobierzTYPJPK at this moment.
-            UstawWidocznoscKolumn();
-
             // The loading form is shown and repainted at once so it is drawn before the queries
             // below block the UI thread.
             frm_Wczytywanie frmWczytywanie = new frm_Wczytywanie();
@@ -68,6 +64,8 @@ namespace JPK
 
             gridEXPodmiot.DataSource = BaseData.DajDataSet("Select * from tbl_Podmiot n where n.IdNaglowka =" + id, "Podmiot");
             gridEXPodmiot.DataMember = "Podmiot";
+            // Podmiot columns come from the bound data, so their visibility is set after binding.
+            UstawWidocznoscKolumn();
 
 
             // The report-type checks are independent ifs, not else-ifs. Exactly one branch runs

@@ -288,7 +288,7 @@ namespace JPK
             {
                 // Reads the second column by position, not by name, so the column order has to
                 // stay the same.
-                string index = gr[0].Cells[1].Value.ToString();
+                string index = gr[0].Cells["Id"].Value.ToString();
                 return index;
 
             }
