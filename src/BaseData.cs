@@ -57,6 +57,30 @@ namespace JPK
             {
                 UtworzBaze();
             }
+            ZalogujUzytkownika();
+        }
+
+        /// <summary>
+        /// Zastępuje logowanie: użytkownik o loginie konta systemowego, a gdy takiego nie ma, pierwszy
+        /// aktywny użytkownik bazy.
+        /// </summary>
+        private static void ZalogujUzytkownika()
+        {
+            using (SqlDataAdapter da = new SqlDataAdapter("select top 1 Id, Imie, Nazwisko, Stanowisko, Login, Uprawnienia from tbl_Uzytkownicy where Akt = 1 order by case when Login = @Login then 0 else 1 end, Id", CurrCnnStr))
+            {
+                da.SelectCommand.Parameters.Add("@Login", SqlDbType.VarChar, 100).Value = Environment.UserName;
+                DataTable dt = new DataTable();
+                da.Fill(dt);
+                if (dt.Rows.Count == 0) return;
+                DataRow r = dt.Rows[0];
+                DaneUsera.Id = Convert.ToInt64(r["Id"]);
+                DaneUsera.Imie = r["Imie"].ToString();
+                DaneUsera.Nazwisko = r["Nazwisko"].ToString();
+                DaneUsera.Stanowisko = r["Stanowisko"].ToString();
+                DaneUsera.Login = r["Login"].ToString();
+                DaneUsera.Uprawnienia = r["Uprawnienia"] == DBNull.Value ? 0 : Convert.ToInt64(r["Uprawnienia"]);
+                ZalogowanyUzytkownik = DaneUsera.Login;
+            }
         }
 
         private static string CzytajFlage(string klucz, string domyslna)

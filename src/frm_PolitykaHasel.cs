@@ -31,7 +31,14 @@ namespace JPK
 
         private void cmd_Zapisz_Click(object sender, EventArgs e)
         {
-            IniOperator.PiszIni(BaseData.GlbalIni, "PolitykaHasel", "MinimalnaDlugosc", ((int)num_MinimalnaDlugosc.Value).ToString());
+            // Wpisany tekst czytany wprost (pod Mono Value nie nadąża za wpisem).
+            int iMin;
+            if (!int.TryParse(num_MinimalnaDlugosc.Text, out iMin) || iMin < 0 || iMin > 64)
+            {
+                MessageBox.Show("Podaj liczbę od 0 do 64!", "Uwaga...", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            IniOperator.PiszIni(BaseData.GlbalIni, "PolitykaHasel", "MinimalnaDlugosc", iMin.ToString());
             Close();
         }
 
