@@ -19,6 +19,8 @@ namespace JPK
             System.IO.Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // Nieobsłużony wyjątek w oknie pokazuje komunikat i nie zamyka programu.
+            Application.ThreadException += (s, e) => MessageBox.Show(e.Exception.Message, "JPK", MessageBoxButtons.OK, MessageBoxIcon.Error);
             try
             {
                 BaseData.Inicjalizuj();

@@ -79,30 +79,44 @@ namespace JPK
 
         private void cmd_Zapisz_Click(object sender, EventArgs e)
         {
+            gridEXPola.UpdateData();
+            // Najpierw wszystkie wartości są zamieniane na typy kolumn, żeby błędny wpis nie
+            // zapisał tylko części zmian.
+            List<object[]> zmiany = new List<object[]>();
+            foreach (DataRow row in dsPola.Tables["Pola"].Rows)
+            {
+                if (row.RowState != DataRowState.Modified) continue;
+                DataColumn kolumna = Zrodla[row["Tabela"].ToString()].Columns[row["Pole"].ToString()];
+                string tekst = Convert.ToString(row["Wartosc"]).Trim();
+                try
+                {
+                    object wartosc = tekst == "" ? (object)DBNull.Value : Convert.ChangeType(tekst, kolumna.DataType, CultureInfo.CurrentCulture);
+                    zmiany.Add(new object[] { row["Tabela"].ToString(), kolumna.ColumnName, wartosc });
+                }
+                catch (Exception)
+                {
+                    MessageBox.Show("Nieprawidłowa wartość pola " + kolumna.ColumnName + ": \"" + tekst + "\".", "Edycja", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return;
+                }
+            }
             try
             {
-                gridEXPola.UpdateData();
                 using (SqlConnection cnn = new SqlConnection(BaseData.CurrCnnStr))
                 {
                     cnn.Open();
-                    foreach (DataRow row in dsPola.Tables["Pola"].Rows)
+                    foreach (object[] z in zmiany)
                     {
-                        if (row.RowState != DataRowState.Modified) continue;
-                        string tabela = row["Tabela"].ToString();
-                        DataColumn kolumna = Zrodla[tabela].Columns[row["Pole"].ToString()];
-                        string tekst = Convert.ToString(row["Wartosc"]).Trim();
-                        object wartosc = tekst == "" ? (object)DBNull.Value : Convert.ChangeType(tekst, kolumna.DataType, CultureInfo.CurrentCulture);
-                        string warunek = tabela == "tbl_Naglowek" ? "Id" : "IdNaglowka";
-                        using (SqlCommand cmd = new SqlCommand("update " + tabela + " set [" + kolumna.ColumnName + "] = @Wartosc where " + warunek + " = @Id", cnn))
+                        string warunek = (string)z[0] == "tbl_Naglowek" ? "Id" : "IdNaglowka";
+                        using (SqlCommand cmd = new SqlCommand("update " + z[0] + " set [" + z[1] + "] = @Wartosc where " + warunek + " = @Id", cnn))
                         {
-                            cmd.Parameters.AddWithValue("@Wartosc", wartosc);
+                            cmd.Parameters.AddWithValue("@Wartosc", z[2]);
                             cmd.Parameters.Add("@Id", SqlDbType.Int).Value = IdNaglowka;
                             cmd.ExecuteNonQuery();
                         }
                     }
                 }
                 dsPola.AcceptChanges();
-                lab_Info.Text = "Zapisano zmiany.";
+                lab_Info.Text = "Zapisano zmiany: " + zmiany.Count + ".";
             }
             catch (Exception ex)
             {

@@ -128,15 +128,15 @@ namespace JPK
             // 
             // txt_Okres
             // 
-            this.txt_Okres.Location = new System.Drawing.Point(160, 12);
+            this.txt_Okres.Location = new System.Drawing.Point(190, 12);
             this.txt_Okres.Name = "txt_Okres";
-            this.txt_Okres.Size = new System.Drawing.Size(120, 20);
+            this.txt_Okres.Size = new System.Drawing.Size(110, 20);
             this.txt_Okres.TabIndex = 0;
             this.txt_Okres.VisualStyle = Janus.Windows.GridEX.VisualStyle.Office2003;
             // 
             // cmd_Wypelnij
             // 
-            this.cmd_Wypelnij.Location = new System.Drawing.Point(286, 9);
+            this.cmd_Wypelnij.Location = new System.Drawing.Point(306, 9);
             this.cmd_Wypelnij.Name = "cmd_Wypelnij";
             this.cmd_Wypelnij.Size = new System.Drawing.Size(120, 26);
             this.cmd_Wypelnij.TabIndex = 1;

@@ -318,8 +318,6 @@ namespace JPK
                     MessageBox.Show("Żeby wyświetlić szczegoły, proszę zaznaczyć jedną pozycję.", "Szczegóły...", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                // The id is taken by column position 1, not by name, so reordering the grid's
-                // columns changes which value is used.
                 string id = rows[0].Cells["Id"].Value.ToString();
 
                 ZaladujSzczegoły(id);

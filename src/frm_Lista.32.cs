@@ -307,6 +307,7 @@ namespace JPK
 
         private void treeViewFoldery_MouseClick(object sender, MouseEventArgs e)
         {
+            WybranyWezel = treeViewFoldery.GetNodeAt(e.X, e.Y) ?? WybranyWezel; // pod Mono MouseClick przychodzi przed NodeMouseClick
 
             if (e.Button == MouseButtons.Right)
             {

@@ -11,6 +11,7 @@ namespace JPK
     {
         private void gridEXLista_FormattingRow(object sender, RowLoadEventArgs e)
         {
+            if (e.Row.Cells["scalony"] == null) return; // widok katalogu (select * from tbl_Naglowek) nie ma kolumn znaczników
             // Image indexes refer to the grid's image list: 39 marks merged, 40 signed. UPO 1/2/3
             // map to 44/43/42, the same numbers ZmienStatusUpo passes to OdswiezWierszGrida.
             if (Convert.ToInt16(e.Row.Cells["scalony"].Value) == 1)
@@ -286,8 +287,6 @@ namespace JPK
             }
             else
             {
-                // Reads the second column by position, not by name, so the column order has to
-                // stay the same.
                 string index = gr[0].Cells["Id"].Value.ToString();
                 return index;
 

@@ -1,5 +1,3 @@
-using System.Windows.Forms;
-
 namespace JPK
 {
     public partial class frm_Lista
@@ -661,6 +659,7 @@ namespace JPK
             this.gridEXLista.GroupByBoxVisible = false;
             this.gridEXLista.ImageList = this.Obrazki;
             this.gridEXLista.Name = "gridEXLista";
+            this.gridEXLista.ReadOnly = true;
             this.gridEXLista.SelectionMode = Janus.Windows.GridEX.SelectionMode.MultipleSelection;
             this.gridEXLista.VisualStyle = Janus.Windows.GridEX.VisualStyle.Office2007;
             this.gridEXLista.ColumnButtonClick += new Janus.Windows.GridEX.ColumnActionEventHandler(this.gridEXLista_ColumnButtonClick);
@@ -711,6 +710,7 @@ namespace JPK
             this.gridEXNaglowek.Dock = System.Windows.Forms.DockStyle.Top;
             this.gridEXNaglowek.GroupByBoxVisible = false;
             this.gridEXNaglowek.Name = "gridEXNaglowek";
+            this.gridEXNaglowek.ReadOnly = true;
             this.gridEXNaglowek.Size = new System.Drawing.Size(1172, 64);
             // 
             // gridEXPodmiot
@@ -718,6 +718,7 @@ namespace JPK
             this.gridEXPodmiot.Dock = System.Windows.Forms.DockStyle.Top;
             this.gridEXPodmiot.GroupByBoxVisible = false;
             this.gridEXPodmiot.Name = "gridEXPodmiot";
+            this.gridEXPodmiot.ReadOnly = true;
             this.gridEXPodmiot.Size = new System.Drawing.Size(1172, 64);
             // 
             // lab_Bufor
