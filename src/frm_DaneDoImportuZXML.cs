@@ -585,6 +585,8 @@ namespace JPK
             uiComboBoxItem22,
             uiComboBoxItem23,
             uiComboBoxItem24});
+            // The list above ends at 2023; the years since then up to the current one are added here.
+            for (int r = 2024; r <= DateTime.Now.Year; r++) this.cmb_Rok.Items.Add(new Janus.Windows.EditControls.UIComboBoxItem { Text = r.ToString() });
             this.cmb_Rok.Location = new System.Drawing.Point(12, 27);
             this.cmb_Rok.Name = "cmb_Rok";
             this.cmb_Rok.Size = new System.Drawing.Size(215, 20);

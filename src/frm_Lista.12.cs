@@ -163,11 +163,10 @@ namespace JPK
                         cmd.Parameters.Add("@PrzyczynaKorekty", SqlDbType.VarChar, 1000).Value = Faktura.PrzyczynaKorekty[i];
                         cmd.Parameters.Add("@NrFaKorygowanej", SqlDbType.VarChar, 1000).Value = Faktura.NrFaKorygowanej[i];
                         cmd.Parameters.Add("@OkresFaKorygowanej", SqlDbType.VarChar, 1000).Value = Faktura.OkresFaKorygowanej[i];
-                        // An empty ZalZaplata is sent as the text "0". Any other value is passed
-                        // through as given, without the dot-to-comma replacement or rounding used
-                        // for the P_13/P_14 amounts.
-                        cmd.Parameters.Add("@ZalZaplata", SqlDbType.Money, 1000).Value = (Faktura.ZalZaplata[i] == "" ? "0" : Faktura.ZalZaplata[i]);
-                        cmd.Parameters.Add("@ZalPodatek", SqlDbType.Money, 1000).Value = (Faktura.ZalPodatek[i] == "" ? "0" : Faktura.ZalPodatek[i]);
+                        // An empty ZalZaplata is stored as 0; other values get the same dot-to-comma
+                        // replacement as the P_13/P_14 amounts.
+                        cmd.Parameters.Add("@ZalZaplata", SqlDbType.Money, 1000).Value = (Faktura.ZalZaplata[i] == "" ? 0 : Convert.ToDecimal(Faktura.ZalZaplata[i].Replace(".", ",")));
+                        cmd.Parameters.Add("@ZalPodatek", SqlDbType.Money, 1000).Value = (Faktura.ZalPodatek[i] == "" ? 0 : Convert.ToDecimal(Faktura.ZalPodatek[i].Replace(".", ",")));
                         // Every invoice row in this call gets the same header id, which links it
                         // to the rows from the line-item and tax-rate inserts.
                         cmd.Parameters.Add("@IdNaglowka", SqlDbType.VarChar, 1000).Value = sNoweIdNaglowka;

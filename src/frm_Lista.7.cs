@@ -42,6 +42,10 @@ namespace JPK
                 // That mode changes only how the K_ amount elements are looked up in the V7 row
                 // loops.
                 if (xdoc.InnerXml.ToUpper().Contains("INCADEA")) TypImportu = e_TypImportu.Incadea;
+                // Only some kinds below set these, so a previous import's values are cleared first.
+                Podmiot.OsobaFizyczna = false;
+                Podmiot.ImiePierwsze = Podmiot.Nazwisko = Podmiot.DataUrodzenia = "";
+                Naglowek.KodSystemowy = Naglowek.WersjaSchemy = Naglowek.Kwartal = Naglowek.KodFormularzaDekl = Naglowek.V7_KodSystemowy = Naglowek.V7_RodzajZobowiazania = Naglowek.V7_KodPodatku = Naglowek.V7_WersjaSchemy = Naglowek.WariantFormularzaDekl = "";
 
                 if (tp_TypJPK == TypyJPK.JPK_V7)
                 {
@@ -1281,13 +1285,10 @@ namespace JPK
                             Faktura.ZalPodatek[i] = node1[prefix + "ZalPodatek"] == null ? "" : node1[prefix + "ZalPodatek"].InnerText;
                             Faktura.P_18A[i] = node1[prefix + "P_18A"] == null ? "" : node1[prefix + "P_18A"].InnerText;
                             Faktura.P_22[i] = node1[prefix + "P_22"] == null ? "" : node1[prefix + "P_22"].InnerText;
-                            // In this schema the P_14_xW elements are looked up with a lowercase
-                            // "p". The indexer is case-sensitive, so an upper-case element name is
-                            // not matched and the field is stored as "".
-                            Faktura.P_14_1W[i] = node1[prefix + "p_14_1W"] == null ? "" : node1[prefix + "p_14_1W"].InnerText;
-                            Faktura.P_14_2W[i] = node1[prefix + "p_14_2W"] == null ? "" : node1[prefix + "p_14_2W"].InnerText;
-                            Faktura.P_14_3W[i] = node1[prefix + "p_14_3W"] == null ? "" : node1[prefix + "p_14_3W"].InnerText;
-                            Faktura.P_14_4W[i] = node1[prefix + "p_14_4W"] == null ? "" : node1[prefix + "p_14_4W"].InnerText;
+                            Faktura.P_14_1W[i] = node1[prefix + "P_14_1W"] == null ? "" : node1[prefix + "P_14_1W"].InnerText;
+                            Faktura.P_14_2W[i] = node1[prefix + "P_14_2W"] == null ? "" : node1[prefix + "P_14_2W"].InnerText;
+                            Faktura.P_14_3W[i] = node1[prefix + "P_14_3W"] == null ? "" : node1[prefix + "P_14_3W"].InnerText;
+                            Faktura.P_14_4W[i] = node1[prefix + "P_14_4W"] == null ? "" : node1[prefix + "P_14_4W"].InnerText;
                             Faktura.NrFaZaliczkowej[i] = node1[prefix + "NrFaZaliczkowej"] == null ? "" : node1[prefix + "NrFaZaliczkowej"].InnerText;
                             i++;
                         }
@@ -2123,7 +2124,7 @@ namespace JPK
 
                     // This runs before the dates are set. The VAT-UEK branch below reads
                     // Naglowek.Okres, which is not set anywhere in this method.
-                    OknoWyboruOkresu();
+                    if (!OknoWyboruOkresu()) return;
 
                     // The creation date is replaced by the first day of the declared month. All
                     // three dates are formatted with the current culture's short date pattern.

@@ -167,9 +167,9 @@ namespace JPK
         }
         /// <summary>
         /// Opens the period dialog preset to the current year and month as a Roman numeral; the
-        /// chosen values come back through the PobierzDaneDoImportuXML delegate.
+        /// chosen values come back through the PobierzDaneDoImportuXML delegate. False when cancelled.
         /// </summary>
-        public void OknoWyboruOkresu()
+        public bool OknoWyboruOkresu()
         {
             DelegatImportZXml setInformation = PobierzDaneDoImportuXML;
             int MiesiacLista = DateTime.Now.Month;
@@ -194,10 +194,7 @@ namespace JPK
 
             frm_DaneDoImportuZXML frm = new frm_DaneDoImportuZXML(setInformation, Nadawca, Oddzial, DateTime.Now.Year.ToString(), MiesiacString);
             DialogResult res = frm.ShowDialog();
-            if (res == DialogResult.Cancel)
-            {
-                return;
-            }
+            return res != DialogResult.Cancel;
         }
         /// <summary>
         /// Okres arrives as a Roman numeral. Naglowek.Okres keeps that form, such as "2024-IV", and
