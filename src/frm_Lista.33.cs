@@ -196,7 +196,7 @@ namespace JPK
                     DataSet ds = (DataSet)gridEX_V7_Sprzedaz.DataSource;
                     foreach (GridEXRow gridEXRow in gridEXRows)
                     {
-                        waro = BaseData.DajWartosc("Select  K_10+ K_11+ K_12+ K_13+ K_14+ K_15+ K_16+ K_17+ K_18+ K_19+ K_20+ K_21+ K_22+ K_23+ K_24+ K_25+ K_26+ K_27+ K_28+ K_29+ K_30+ K_31+ K_32+ K_33+ K_34+ K_35+ K_36 from tbl_Sprzedaz where id = '" + gridEXRow.Cells["Id"].Value.ToString() + "'");
+                        waro = BaseData.DajWartosc("Select  K_10+ K_11+ K_12+ K_13+ K_14+ K_15+ K_16+ K_17+ K_18+ K_19+ K_20+ K_21+ K_22+ K_23+ K_24+ K_25+ K_26+ K_27+ K_28+ K_29+ K_30+ K_31+ K_32+ K_33+ K_34+ K_35+ K_36 from tbl_v7_Sprzedaz where id = '" + gridEXRow.Cells["Id"].Value.ToString() + "'");
                         if ((BaseData.ZezwolSprzedazDoBuforaDodatnie == "true" && !waro.Contains("-")) || (BaseData.ZezwolSprzedazDoBuforaUjemne == "true" && waro.Contains("-")))
                         {
                             DataRow[] dr = ds.Tables["Sprzedaz"].Select("Id=" + gridEXRow.Cells["Id"].Value.ToString());
