@@ -112,12 +112,12 @@ namespace JPK
 
         #region Baza danych
         /// <summary>
-        /// Pierwsza kolumna pierwszego wiersza jako tekst; brak wiersza lub NULL daje "".
+        /// Pierwsza kolumna pierwszego wiersza jako tekst: brak wiersza daje "NULL", wartość NULL daje "".
         /// </summary>
         public static string DajWartosc(string sql)
         {
             object o = DajObiekt(sql);
-            return (o == null || o == DBNull.Value) ? "" : o.ToString();
+            return o == null ? "NULL" : o == DBNull.Value ? "" : o.ToString();
         }
 
         public static object DajObiekt(string sql)

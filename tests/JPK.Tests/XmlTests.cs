@@ -30,7 +30,7 @@ namespace JPK.Tests
             Dialogi.Odpowiedzi.Enqueue(plik);
             Dialogi.Odpowiedzi.Enqueue((Action<Form>)(f =>
             {
-                Pomoc.Pole<Control>(f, "cmb_Rok").Text = "2024";
+                Pomoc.Pole<Control>(f, "cmb_Rok").Text = XDocument.Load(plik).Descendants().FirstOrDefault(e => e.Name.LocalName == "Rok")?.Value ?? "2024";
                 Pomoc.Pole<Control>(f, "cmb_Okres").Text = "III";
                 Pomoc.Klik(f, "cmd_OK_Click");
             }));
