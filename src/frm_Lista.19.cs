@@ -187,20 +187,20 @@ namespace JPK
 							string gtu = array.GetValue(wiersz, 41) == null ? "" : array.GetValue(wiersz, 41).ToString();
 							// The codes in column 41 are not in the same order as the GTU numbers.
 							// Each code switches on exactly one GTU flag. Example: "28" sets
-							// GTU_1, not GTU_8. Any other value leaves every flag unset.
+							// GTU_01, not GTU_08. Any other value leaves every flag unset.
 							if (gtu == "20") sprzedaz["GTU_12"] = true;
 							if (gtu == "21") sprzedaz["GTU_10"] = true;
 							if (gtu == "22") sprzedaz["GTU_13"] = true;
-							if (gtu == "23") sprzedaz["GTU_6"] = true;
-							if (gtu == "24") sprzedaz["GTU_3"] = true;
-							if (gtu == "25") sprzedaz["GTU_7"] = true;
-							if (gtu == "26") sprzedaz["GTU_2"] = true;
-							if (gtu == "27") sprzedaz["GTU_5"] = true;
-							if (gtu == "28") sprzedaz["GTU_1"] = true;
-							if (gtu == "29") sprzedaz["GTU_4"] = true;
+							if (gtu == "23") sprzedaz["GTU_06"] = true;
+							if (gtu == "24") sprzedaz["GTU_03"] = true;
+							if (gtu == "25") sprzedaz["GTU_07"] = true;
+							if (gtu == "26") sprzedaz["GTU_02"] = true;
+							if (gtu == "27") sprzedaz["GTU_05"] = true;
+							if (gtu == "28") sprzedaz["GTU_01"] = true;
+							if (gtu == "29") sprzedaz["GTU_04"] = true;
 							if (gtu == "30") sprzedaz["GTU_11"] = true;
-							if (gtu == "31") sprzedaz["GTU_9"] = true;
-							if (gtu == "32") sprzedaz["GTU_8"] = true;
+							if (gtu == "31") sprzedaz["GTU_09"] = true;
+							if (gtu == "32") sprzedaz["GTU_08"] = true;
 							string korekta = "";
 							// Columns 43 and 44 may lie past the used range. Reading them then
 							// throws an index error, which is swallowed, so the value falls back
@@ -651,16 +651,16 @@ namespace JPK
 								if (gtu == "20") sprzedaz["GTU_12"] = true;
 								if (gtu == "21") sprzedaz["GTU_10"] = true;
 								if (gtu == "22") sprzedaz["GTU_13"] = true;
-								if (gtu == "23") sprzedaz["GTU_6"] = true;
-								if (gtu == "24") sprzedaz["GTU_3"] = true;
-								if (gtu == "25") sprzedaz["GTU_7"] = true;
-								if (gtu == "26") sprzedaz["GTU_2"] = true;
-								if (gtu == "27") sprzedaz["GTU_5"] = true;
-								if (gtu == "28") sprzedaz["GTU_1"] = true;
-								if (gtu == "29") sprzedaz["GTU_4"] = true;
+								if (gtu == "23") sprzedaz["GTU_06"] = true;
+								if (gtu == "24") sprzedaz["GTU_03"] = true;
+								if (gtu == "25") sprzedaz["GTU_07"] = true;
+								if (gtu == "26") sprzedaz["GTU_02"] = true;
+								if (gtu == "27") sprzedaz["GTU_05"] = true;
+								if (gtu == "28") sprzedaz["GTU_01"] = true;
+								if (gtu == "29") sprzedaz["GTU_04"] = true;
 								if (gtu == "30") sprzedaz["GTU_11"] = true;
-								if (gtu == "31") sprzedaz["GTU_9"] = true;
-								if (gtu == "32") sprzedaz["GTU_8"] = true;
+								if (gtu == "31") sprzedaz["GTU_09"] = true;
+								if (gtu == "32") sprzedaz["GTU_08"] = true;
 								string korekta = "";
 								try
 								{

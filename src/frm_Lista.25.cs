@@ -46,27 +46,14 @@ namespace JPK
             // over into this one.
             SlownikOkresow.Clear();
             SqlDataAdapter da = new SqlDataAdapter("", BaseData.CurrCnnStr);
-            // The table schema is read from the database only on the first import. Later imports
-            // keep the schema and drop the old rows, so each call replaces the previous data
-            // instead of adding to it.
-            if (_Ds.Tables["Sprzedaz"] == null)
-            {
-                da.SelectCommand.CommandText = "select * from dbo.tbl_Sprzedaz";
-                da.FillSchema(_Ds, SchemaType.Source, "Sprzedaz");
-            }
-            else
-            {
-                _Ds.Tables["Sprzedaz"].Rows.Clear();
-            }
-            if (_Ds.Tables["Zakup"] == null)
-            {
-                da.SelectCommand.CommandText = "select * from dbo.tbl_Zakup";
-                da.FillSchema(_Ds, SchemaType.Source, "Zakup");
-            }
-            else
-            {
-                _Ds.Tables["Zakup"].Rows.Clear();
-            }
+            // The schema is read afresh on every import: a JPK_V7 import leaves its own layout
+            // under the same table names.
+            if (_Ds.Tables["Sprzedaz"] != null) _Ds.Tables.Remove("Sprzedaz");
+            da.SelectCommand.CommandText = "select * from dbo.tbl_Sprzedaz";
+            da.FillSchema(_Ds, SchemaType.Source, "Sprzedaz");
+            if (_Ds.Tables["Zakup"] != null) _Ds.Tables.Remove("Zakup");
+            da.SelectCommand.CommandText = "select * from dbo.tbl_Zakup";
+            da.FillSchema(_Ds, SchemaType.Source, "Zakup");
             MAP_Regon mAP_Regon = new MAP_Regon();
             // Arrays from get_Value are 1-based, so the loop runs i = 2 through GetLength(0). Row
             // 1 is taken as the column header. For a used range of 50 rows, i_Max is 51 and rows 2
