@@ -312,7 +312,7 @@ namespace JPK
                         + "     isnull(p.id, -1) = -1 and " + " n.okres ='" + sFindPeriod + "' and n.akt = 1 and n.RodzajJPK = " + Convert.ToInt32(tp_TypJPK).ToString() + " and n.status = 'Niewysłany'  and  Nadawca ='" + (Nadawca ?? "").Replace("'", "''") + "' and n.akt = 1 and n.RodzajJPK = " + Convert.ToInt32(tp_TypJPK).ToString()
                         + " order by n.id desc"; ;
                     idNaglowka = BaseData.DajWartosc(strSql);
-                    if (idNaglowka == "NULL" || idNaglowka == "") idNaglowka = "0";
+                    if (idNaglowka == "NULL") idNaglowka = "0";
                 }
 
                 if (idNaglowka != "0")
@@ -364,7 +364,7 @@ namespace JPK
                         + " where  \n"
                         + "     isnull(n1.id, -1) = -1 and " + " n.okres ='" + sFindPeriod + "' and n.akt = 1 and n.RodzajJPK = " + Convert.ToInt32(tp_TypJPK).ToString() + " and n.status <> 'Niewysłany'  and  n.Nadawca ='" + (Nadawca ?? "").Replace("'", "''") + "' order by id desc";
                 idNaglowka = BaseData.DajWartosc(strSql1);//okres wcześniej zatwierdzony meidzy firmami
-                if (idNaglowka == "NULL" || idNaglowka == "") idNaglowka = "0";
+                if (idNaglowka == "NULL") idNaglowka = "0";
                 if (idNaglowka != "0")
                 {
                     if (System.Windows.Forms.MessageBox.Show("Czy pominąc dodawanie pozycji z wcześniej wczytanych plików z tego okresu?",
