@@ -163,12 +163,6 @@ namespace JPK
 		}
 
 
-		// Szablon arkusza XML (SpreadsheetML): style s1 (nagłówek) i s2 (dane), pusta tabela do wypełnienia.
-		const string XmlDok = "<?xml version=\"1.0\"?><?mso-application progid=\"Excel.Sheet\"?>"
-			+ "<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">"
-			+ "<Styles><Style ss:ID=\"s1\"><Font ss:Bold=\"1\"/></Style><Style ss:ID=\"s2\"/></Styles>"
-			+ "<Worksheet ss:Name=\"Arkusz1\"><Table/></Worksheet></Workbook>";
-
 		/// <summary>
 		/// MakeXlsDokument make XLS file with the specified content on an string matrix
 		/// </summary>
@@ -183,7 +177,13 @@ namespace JPK
 			bool wynik = true;
 			string sXml = "";
 			XmlTextWriter xmlTextWriter = null;
-			sXml = XmlDok;
+			ResourceManager rm = new ResourceManager("EasyHomebanking.ExcelDane", Assembly.GetExecutingAssembly());
+
+			sXml = rm.GetString("XmlDok", CultureInfo.CurrentCulture);
+			rm.ReleaseAllResources();
+			// A missing resource gives null rather than "", so it fails later in LoadXml instead
+			// of returning false here.
+			if (sXml == "") return false;
 			//
 			XmlDocument xmlDoc = new XmlDocument();
 			xmlDoc.LoadXml(sXml);
