@@ -59,6 +59,8 @@ namespace Janus.Windows.GridEX
         string checkKey;
         Dictionary<DataRow, GridEXRow> rows = new Dictionary<DataRow, GridEXRow>();
         Point dragFrom = Point.Empty;
+        int lastPress;
+        bool doublePress;
         Font bold;
 
         public GridEX()
@@ -383,10 +385,27 @@ namespace Janus.Windows.GridEX
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            // Mono counts every press as a second click until the grid sees a release, which it does not
+            // when a double click hides it (the list opens details): a press counts as the second one only
+            // within the double-click time of the one before.
+            int now = Environment.TickCount;
+            doublePress = e.Clicks > 1 && unchecked(now - lastPress) <= SystemInformation.DoubleClickTime;
+            if (e.Clicks > 1 && !doublePress) e = new MouseEventArgs(e.Button, 1, e.X, e.Y, e.Delta);
+            lastPress = now;
             var h = base.HitTest(e.X, e.Y);
             dragFrom = e.Button == MouseButtons.Left && h.RowIndex >= 0 ? e.Location : Point.Empty;
             base.OnMouseDown(e);
             MouseDown?.Invoke(this, e);
+        }
+
+        protected override void OnDoubleClick(EventArgs e)
+        {
+            if (doublePress) base.OnDoubleClick(e);
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            if (doublePress) base.OnMouseDoubleClick(e);
         }
 
         /// <summary>Enter while a cell is being edited commits the cell and raises KeyDown.</summary>
