@@ -285,9 +285,7 @@ namespace JPK
               if( BaseData.DajWartosc("Select UPO from tbl_naglowek where id= '" + sIdNaglowka+"'")=="3")
               {
                 BaseData.ZapiszXMLNaDysk(Path.GetTempPath() +sIdNaglowka + "Upo.pdf", "", b);
-                  // The file is written as "Upo.pdf" and opened as "UPO.pdf". This works because
-                  // Windows file names are not case-sensitive.
-                  PodgladXml(Path.GetTempPath() + sIdNaglowka + "UPO.pdf");
+                  PodgladXml(Path.GetTempPath() + sIdNaglowka + "Upo.pdf");
 
                   
                 }
@@ -516,7 +514,8 @@ namespace JPK
                 // not marked as sent.
                 try
                 {
-                    var response = (HttpWebResponse)request.GetResponse();
+                    // Closed, so its connection goes back to the pool (two per host: a third send would wait).
+                    using (var response = (HttpWebResponse)request.GetResponse())
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
                         MessageBox.Show("Wybrane pliki zostały wysłane.", "Wysyłanie...");
