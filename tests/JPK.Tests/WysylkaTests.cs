@@ -240,7 +240,8 @@ namespace JPK.Tests
                 Assert.Equal(new[] { "Żeby podpisać, proszę zaznaczyć jedną pozycję." }, Dialogi.Komunikaty);
 
                 Zaznacz(lista, id);
-                // Kroki w oknie po powrocie z obsługi zegara Dialogi, który odpowiada na ich okna plików.
+                // Kroki w oknie idą po powrocie z obsługi zegara Dialogi: Mono nie wywołuje zegara, dopóki trwa
+                // jego obsługa, a to on odpowiada na okna plików tych kroków.
                 Exception blad = null;
                 Dialogi.Odpowiedzi.Enqueue((Action<Form>)(f => f.BeginInvoke((MethodInvoker)(() =>
                 {
