@@ -24,6 +24,7 @@ namespace JPK.Tests
         public static string Certyfikaty = Path.Combine(Srodowisko.Repo, "stubs", "Bramka", "certs");
         public X509Certificate2 Podpis;
         Process serwer;
+        string dane = Path.Combine(Path.GetTempPath(), "bramka_" + Guid.NewGuid().ToString("N"));
 
         public Bramka()
         {
@@ -34,7 +35,7 @@ namespace JPK.Tests
             Podpis = new X509Certificate2(Path.Combine(Certyfikaty, "podpis.pfx"), "");
             if (Nasluchuje()) return;
             string dll = Path.Combine(Srodowisko.Repo, "stubs", "Bramka", "bin", "Debug", "net10.0", "Bramka.dll");
-            serwer = new Process { StartInfo = new ProcessStartInfo("dotnet", "\"" + dll + "\" \"" + Certyfikaty + "\" \"" + Path.Combine(Path.GetTempPath(), "bramka_" + Guid.NewGuid().ToString("N")) + "\"") { UseShellExecute = false, RedirectStandardOutput = true } };
+            serwer = new Process { StartInfo = new ProcessStartInfo("dotnet", "\"" + dll + "\" \"" + Certyfikaty + "\" \"" + dane + "\"") { UseShellExecute = false, RedirectStandardOutput = true } };
             // Pierwszy wiersz (albo koniec) to start serwera; dalsze wiersze dziennika są odbierane, żeby nie zapełniły potoku.
             var start = new System.Threading.ManualResetEvent(false);
             serwer.OutputDataReceived += (o, e) => start.Set();
@@ -52,7 +53,8 @@ namespace JPK.Tests
 
         public void Dispose()
         {
-            try { serwer?.Kill(); } catch { }
+            if (serwer == null) return;
+            try { serwer.Kill(); serwer.WaitForExit(5000); Directory.Delete(dane, true); } catch { }
         }
     }
 
