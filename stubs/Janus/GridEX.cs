@@ -284,13 +284,6 @@ namespace Janus.Windows.GridEX
                     AutoResizeColumn(c.Index, DataGridViewAutoSizeColumnMode.AllCells);
         }
 
-        /// <summary>Repaints; every row is formatted again (FormattingRow) before it is shown.</summary>
-        public override void Refresh()
-        {
-            foreach (var r in rows.Values) r.Formatted = false;
-            base.Refresh();
-        }
-
         public event RowLoadEventHandler FormattingRow;
         public event RowActionEventHandler RowDoubleClick;
         public event RowDragEventHandler RowDrag;
