@@ -486,7 +486,7 @@ namespace JPK
                 sKlucz = BaseData.DajWartosc("select Data from tbl_licencje");
             }
             catch (Exception) { }
-            Lab_IdFirma.Text = sKlucz == "" ? "Brak danych licencji" : "Klucz licencji: " + sKlucz;
+            Lab_IdFirma.Text = sKlucz == "" || sKlucz == "NULL" ? "Brak danych licencji" : "Klucz licencji: " + sKlucz;
         }
 
         private void EnableFirma(bool wlacz)

@@ -28,8 +28,12 @@ namespace JPK
             InitializeComponent();
             txt_Nip.Text = IniOperator.CzytajIni(BaseData.GlbalIni, "Firma", "NIP");
             if (txt_Nip.Text == "") txt_Nip.Text = IniOperator.CzytajIni(BaseData.GlbalIni, "Podmiot", "NIP");
-            txt_Klucz.Text = BaseData.DajWartosc("select Data from tbl_licencje");
-            txt_Licencja.Text = BaseData.DajWartosc("select Data_Lic_Z_Pliku from tbl_licencje");
+            DataTable dt = BaseData.DajTabele("select Data, Data_Lic_Z_Pliku from tbl_licencje", "Licencje");
+            if (dt.Rows.Count > 0)
+            {
+                txt_Klucz.Text = dt.Rows[0]["Data"].ToString();
+                txt_Licencja.Text = dt.Rows[0]["Data_Lic_Z_Pliku"].ToString();
+            }
         }
 
         private void cmd_Wczytaj_Click(object sender, EventArgs e)

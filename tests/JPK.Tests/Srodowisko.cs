@@ -29,6 +29,9 @@ namespace JPK.Tests
         public Srodowisko()
         {
             Directory.CreateDirectory(Katalog);
+            // Mono's file dialog reopens the folder it last showed (kept in ~/.mono/mwf_config) and spins when
+            // that folder is gone, so each run starts without it.
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "mwf_config"));
             int port = WolnyPort();
             string dll = Path.Combine(Repo, "stubs", "SqlServer", "bin", "Debug", "net10.0", "SqlServer.dll");
             serwer = Process.Start(new ProcessStartInfo("dotnet", "\"" + dll + "\" " + port + " \"" + Path.Combine(Katalog, "jpk.db") + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
@@ -86,7 +89,7 @@ namespace JPK.Tests
         public void Dispose()
         {
             try { Okno.Invoke((MethodInvoker)(() => Application.ExitThread())); } catch { }
-            try { serwer.Kill(); } catch { }
+            try { serwer.Kill(); serwer.WaitForExit(); Directory.Delete(Katalog, true); } catch { }
         }
     }
 
