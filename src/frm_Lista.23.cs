@@ -50,21 +50,20 @@ namespace JPK
 
             SqlDataAdapter da = new SqlDataAdapter("", BaseData.CurrCnnStr);
 
-            // The schema of each table is loaded once, and later calls only clear its rows. This
-            // join only supplies the combined column set, since FillSchema reads no data.
-            if (_Ds.Tables["FakturaCalosc"] == null)
+            // The combined table is built afresh on each import, because the other layout's reader
+            // builds it with other columns. This join only supplies the combined column set, since
+            // FillSchema reads no data. The other tables are loaded once, and later calls only
+            // clear their rows.
+            if (_Ds.Tables["FakturaCalosc"] != null)
             {
-                da.SelectCommand.CommandText = "select "
+                _Ds.Tables.Remove("FakturaCalosc");
+            }
+            da.SelectCommand.CommandText = "select "
                                  + "  f.Id as IdFaktury, P_1, P_2A, P_3A, P_3B, P_3C, P_3D, P_4A, P_4B, P_5A, P_5B, P_6, P_13_1, P_14_1, P_13_2, P_14_2, P_13_3, P_14_3, P_13_4, P_14_4, P_13_5, P_14_5, P_13_6, P_13_7, P_15, P_16, P_17, P_18, P_19, P_19A, P_19B, P_19C, P_20, P_20A, P_20B, P_21, P_21A, P_21B, P_21C, P_22A, P_22B, P_22C, P_23, P_106E_2, P_106E_3, P_106E_3A, RodzajFaktury, PrzyczynaKorekty, NrFaKorygowanej, OkresFaKorygowanej, ZALZaplata, ZALPodatek, f.IdNaglowka,p_14_1W,p_14_2W,p_14_3W,p_14_4W,p_18A,p_22,NrFaZaliczkowej,kodwaluty, P_2B, P_7, P_8A, P_8B, P_9A, P_9B, P_10, P_11, P_11A, P_12 "
                                  + " from tbl_fa_Faktura f inner join "
                                  + " tbl_fa_FakturaWiersz fw on 1 = 1";
 
-                da.FillSchema(_Ds, SchemaType.Source, "FakturaCalosc");
-            }
-            else
-            {
-                _Ds.Tables["FakturaCalosc"].Rows.Clear();
-            }
+            da.FillSchema(_Ds, SchemaType.Source, "FakturaCalosc");
 
             if (_Ds.Tables["Faktura"] == null)
             {

@@ -52,21 +52,19 @@ namespace JPK
             SqlDataAdapter da2 = new SqlDataAdapter("", BaseData.CurrCnnStr);
 
             //przygotuj dataset pomocniczy do zasilania bazy
-            if (_Ds.Tables["DziennikCalosc"] == null)
+            // The table is built afresh on each import, so rows from the previous file never mix
+            // with this one and the other layout's columns never carry over.
+            if (_Ds.Tables["DziennikCalosc"] != null)
             {
-                // The join condition 1 = 0 never matches, so FillSchema takes only the column
-                // layout of the joined journal and posting tables. This yields a table that holds
-                // both journal fields and an amount per journal line, with no data loaded.
-                da2.SelectCommand.CommandText = "select kz.KwotaWinien , kz.nrZapisu, d.*,d.NrZapisuDziennika as NrZapisuDziennikaIDocNumber   from tbl_KR_Dziennik D inner join tbl_KR_KontoZapis kz on 1 = 0";
+                _Ds.Tables.Remove("DziennikCalosc");
+            }
+            // The join condition 1 = 0 never matches, so FillSchema takes only the column
+            // layout of the joined journal and posting tables. This yields a table that holds
+            // both journal fields and the debit and credit amounts per journal line, with no data
+            // loaded.
+            da2.SelectCommand.CommandText = "select kz.KwotaWinien ,kz.KwotaMa, kz.nrZapisu, d.*,d.NrZapisuDziennika as NrZapisuDziennikaIDocNumber   from tbl_KR_Dziennik D inner join tbl_KR_KontoZapis kz on 1 = 0";
 
-                da2.FillSchema(_Ds, SchemaType.Source, "DziennikCalosc");
-            }
-            else
-            {
-                // On a repeat import the schema is kept and only the rows are dropped, so rows
-                // from the previous file never mix with this one.
-                _Ds.Tables["DziennikCalosc"].Rows.Clear();
-            }
+            da2.FillSchema(_Ds, SchemaType.Source, "DziennikCalosc");
 
             if (_Ds.Tables["Dziennik"] == null)
             {
@@ -188,10 +186,11 @@ namespace JPK
                     drow2["DataKsiegowania"] = worksheetData.GetValue(lineCount, 8) == null ? DBNull.Value : (object)Convert.ToDateTime(worksheetData.GetValue(lineCount, 8).ToString());
                     drow2["KodOperatora"] = worksheetData.GetValue(lineCount, 9) == null ? "-" : worksheetData.GetValue(lineCount, 9).ToString();
                     drow2["OpisOperacji"] = worksheetData.GetValue(lineCount, 4) == null ? "-" : worksheetData.GetValue(lineCount, 4).ToString();
-                    // Here the debit amount is forced to decimal. The KontoZapis amounts below are
-                    // stored as the raw cell object, and the column type then decides how they
-                    // convert.
+                    // Here the debit and credit amounts are forced to decimal. The KontoZapis amounts
+                    // below are stored as the raw cell object, and the column type then decides how
+                    // they convert.
                     drow2["KwotaWinien"] = worksheetData.GetValue(lineCount, 15) == null ? 0.0M : Convert.ToDecimal(worksheetData.GetValue(lineCount, 15));
+                    drow2["KwotaMa"] = worksheetData.GetValue(lineCount, 18) == null ? 0.0M : Convert.ToDecimal(worksheetData.GetValue(lineCount, 18));
                     _Ds.Tables["DziennikCalosc"].Rows.Add(drow2);
 
                     drow2 = _Ds.Tables["KontoZapis"].NewRow();
@@ -306,19 +305,14 @@ namespace JPK
             SqlDataAdapter da2 = new SqlDataAdapter("", BaseData.CurrCnnStr);
 
             //przygotuj dataset pomocniczy do zasilania bazy
-            if (_Ds.Tables["DziennikCalosc"] == null)
+            // The table is built afresh on each import, with KwotaMa in the empty-join schema.
+            if (_Ds.Tables["DziennikCalosc"] != null)
             {
-                // KwotaMa is added to the empty-join schema here. If DziennikCalosc was already
-                // built by the other import method in this session, it lacks this column, and the
-                // assignment of KwotaMa below throws.
-                da2.SelectCommand.CommandText = "select kz.KwotaWinien ,kz.KwotaMa, kz.nrZapisu, d.*,d.NrZapisuDziennika as NrZapisuDziennikaIDocNumber   from tbl_KR_Dziennik D inner join tbl_KR_KontoZapis kz on 1 = 0";
+                _Ds.Tables.Remove("DziennikCalosc");
+            }
+            da2.SelectCommand.CommandText = "select kz.KwotaWinien ,kz.KwotaMa, kz.nrZapisu, d.*,d.NrZapisuDziennika as NrZapisuDziennikaIDocNumber   from tbl_KR_Dziennik D inner join tbl_KR_KontoZapis kz on 1 = 0";
 
-                da2.FillSchema(_Ds, SchemaType.Source, "DziennikCalosc");
-            }
-            else
-            {
-                _Ds.Tables["DziennikCalosc"].Rows.Clear();
-            }
+            da2.FillSchema(_Ds, SchemaType.Source, "DziennikCalosc");
 
             if (_Ds.Tables["Dziennik"] == null)
             {

@@ -62,10 +62,10 @@ namespace JPK
                     }
 
                     // This row is added to the local GUS table even when the insert above was
-                    // skipped because the NIP already existed. The NIP here keeps whatever dashes
-                    // the service returned.
+                    // skipped because the NIP already existed. The NIP is stored without dashes,
+                    // as in the database.
                     DataRow dr = _Ds.Tables["GUS"].NewRow();
-                    dr["NIP"] = MR._cFirmaInfo.NIP;
+                    dr["NIP"] = MR._cFirmaInfo.NIP.Replace("-", "");
                     dr["REGON"] = MR._cFirmaInfo.Regon;
                     dr["NazwaFirmy"] = MR._cFirmaInfo.Nazwa;
                     dr["Wojewodztwo"] = MR._cFirmaInfo.Wojewodztwo;
@@ -340,9 +340,9 @@ namespace JPK
             }
 
             frm_DaneDoImportuZXML _Import = new frm_DaneDoImportuZXML(_delegat, nadawca, odbiorca, DateTime.Now.Year.ToString(), miesiac, "Przypisywanie do okresu");
-            // The period is read from Naglowek after the dialog closes. Answering No in the dialog
-            // or in the question cancels the move before any row changes.
-            if (_Import.ShowDialog() == DialogResult.No) return;
+            // The period is read from Naglowek after the dialog closes. Closing the dialog without
+            // OK or answering No in the question cancels the move before any row changes.
+            if (_Import.ShowDialog() != DialogResult.OK) return;
             if (MessageBox.Show("Program dokona przeniesienia zapisu do wybrnego okresu\nCzy kontynuować?", "Pytanie....", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) return;
             foreach (GridEXRow Row in Rows)
             {

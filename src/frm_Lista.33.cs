@@ -317,9 +317,9 @@ namespace JPK
                 gridEXRows = gridEXSprzedaz.GetCheckedRows();
             }
             frm_DaneDoImportuZXML pobierz = new frm_DaneDoImportuZXML(deg, Nadawca, Odbiorca, DateTime.Now.Year.ToString(), m_miesiac, "Wypełnianie okresu");
-            // Only a No result cancels. Any other dialog result goes on to the confirmation
-            // question.
-            if (pobierz.ShowDialog() == DialogResult.No) return;
+            // Anything but OK (Anuluj closes the dialog with Cancel) cancels before the
+            // confirmation question.
+            if (pobierz.ShowDialog() != DialogResult.OK) return;
 
             if (MessageBox.Show("Program wypełni okres zaznaczonych pozycji \nCzy kontynuować?", "Pytanie....", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No) return;
 

@@ -343,8 +343,8 @@ namespace JPK
                     // Otherwise they are shown.
                     mnu_cofnijPrzypisanieJakoZakupŚrodkaTrwałegoToolStripMenuItem.Visible = !lab_Bufor.Visible;
                     mnu_ST.Visible = !lab_Bufor.Visible;
-                    // Period assignment is never offered from the purchase grid.
-                    mnu_PrzypiszDoOKresu.Visible = false;
+                    // Period assignment is offered only while the buffer label is visible.
+                    mnu_PrzypiszDoOKresu.Visible = lab_Bufor.Visible;
                 }
             }
         }

@@ -524,7 +524,7 @@ namespace JPK
                 string id;
                 // The id is read for any key, but only Return uses it.
                 id = gridEXLista.CurrentRow.Cells["id"].Value.ToString();
-                if (e.KeyData.ToString() == "Return")
+                if (e.KeyCode == Keys.Return)
                 {
                     this.ZaladujSzczegoły(id);
                 }

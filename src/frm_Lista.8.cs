@@ -188,8 +188,6 @@ namespace JPK
             if (MiesiacLista == 12) MiesiacString = "XII";
 
             string Nadawca = IniOperator.CzytajIni(BaseData.GlbalIni, "Ustawienia", "Nadawca");
-            // The ini key read here is "Odbiorca", while PobierzDaneDoImportuXML writes the key
-            // "Oddzial".
             string Oddzial = IniOperator.CzytajIni(BaseData.GlbalIni, "Ustawienia", "Odbiorca");
 
             frm_DaneDoImportuZXML frm = new frm_DaneDoImportuZXML(setInformation, Nadawca, Oddzial, DateTime.Now.Year.ToString(), MiesiacString);
@@ -224,7 +222,7 @@ namespace JPK
             Naglowek.Rok = Rok;
             // Saves the choice so that the next dialog opens with the same sender.
             IniOperator.PiszIni(BaseData.GlbalIni, "Ustawienia", "Nadawca", Nadawca);
-            IniOperator.PiszIni(BaseData.GlbalIni, "Ustawienia", "Oddzial", Oddzial);
+            IniOperator.PiszIni(BaseData.GlbalIni, "Ustawienia", "Odbiorca", Oddzial);
         }
 
 

@@ -578,7 +578,8 @@ namespace JPK
             // Bramka nie jest zapisywana: przy starcie programu zawsze jest produkcyjna.
             if (cmb_BramkaMF.Text != "") BaseData.BramkaMF = cmb_BramkaMF.Text;
             BaseData.SciezkaKluczaMF = txt_CertyfikatMF.Text.Trim();
-            IniOperator.PiszIni(BaseData.GlbalIni, "Ustawienia", "CertyfikatMF", BaseData.SciezkaKluczaMF);
+            // Klucz bramki testowej nie jest zapisywany, bo po restarcie bramka jest produkcyjna.
+            if (BaseData.BramkaMF == "Produkcyjna") IniOperator.PiszIni(BaseData.GlbalIni, "Ustawienia", "CertyfikatMF", BaseData.SciezkaKluczaMF);
             if (BaseData.frm_main_static != null) BaseData.frm_main_static.UstawBramka(BaseData.BramkaMF);
         }
 

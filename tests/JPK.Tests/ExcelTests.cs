@@ -19,10 +19,11 @@ namespace JPK.Tests
         static string Plik(string nazwa) => Path.Combine(Srodowisko.Dane, "excel", nazwa);
 
         // The import settings dialog answered with OK: the sender (each test its own, so each gets its own
-        // header), month and year where it asks.
-        static Action<Form> Okres(string nadawca, string rok = null, string miesiac = null) => f =>
+        // header), month and year where it asks, and the branch.
+        static Action<Form> Okres(string nadawca, string rok = null, string miesiac = null, string oddzial = "") => f =>
         {
             Pomoc.Pole<Control>(f, "txt_Nadawca").Text = nadawca;
+            Pomoc.Pole<Control>(f, "txt_Oddzial").Text = oddzial;
             if (rok != null) Pomoc.Pole<Control>(f, "cmb_Rok").Text = rok;
             if (miesiac != null) Pomoc.Pole<Control>(f, "cmb_Okres").Text = miesiac;
             Pomoc.Klik(f, "cmd_OK_Click");
@@ -101,25 +102,28 @@ namespace JPK.Tests
             Udane();
             string id = Naglowek(frm_Lista.TypyJPK.JPK_VAT, "J15");
             var z = Tabela("select DowodZakupu, NazwaDostawcy, AdresDostawcy, K_45 from tbl_Zakup where IdNaglowka = " + id + " order by DowodZakupu");
-            Assert.Equal(new[] { "Z/1/2023", "Z/2/2023", "Z/3/2023" }, z.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
-            // The first supplier has only its NIP in the sheet: name and address come from the registry.
+            Assert.Equal(new[] { "Z/1/2023", "Z/2/2023", "Z/3/2023", "Z/4/2023" }, z.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            // The first supplier has only its NIP in the sheet: name and address come from the registry,
+            // also where the registry writes the NIP with dashes (the fourth).
             Assert.Equal("Jan Kowalski Usługi", z.Rows[0]["NazwaDostawcy"]);
             Assert.Equal("ul. Długa 5 Łódź 90-001", z.Rows[0]["AdresDostawcy"]);
+            Assert.Equal("Przykładowa Spółka z o.o.", z.Rows[3]["NazwaDostawcy"]);
             Assert.Equal(400m, Convert.ToDecimal(z.Rows[0]["K_45"]));
             // Found in the registry, and the unknown one stored from the file.
             Assert.Equal("987654321", BaseData.DajWartosc("select Regon from tbl_GUS where NIP = '7770002233'"));
             Assert.Equal("Hurtownia Beta", BaseData.DajWartosc("select NazwaFirmy from tbl_GUS where NIP = '1130001111'"));
             // The reverse-charge purchase (EUGP) also adds a sales row.
             Assert.Equal(1000m, Convert.ToDecimal(BaseData.DajWartosc("select K_23 from tbl_Sprzedaz where DowodSprzedazy = 'Z/3/2023'")));
-            Assert.Equal(3, Szczegoly(lista, id, "gridEXZakup"));
+            Assert.Equal(4, Szczegoly(lista, id, "gridEXZakup"));
         }
 
         [Fact]
         public void J16_KlientA_FA()
         {
-            var lista = Importuj("cmd_JPK_FA_Click", KlientA, Wersja("JPK_V7M(1)"), Plik("klient_fa.xls"), Okres("J16", "2023", "III"));
+            var lista = Importuj("cmd_JPK_FA_Click", KlientA, Wersja("JPK_V7M(1)"), Plik("klient_fa.xls"), Okres("J16", "2023", "III", "Oddział J16"));
             Udane();
             string id = Naglowek(frm_Lista.TypyJPK.JPK_FA, "J16");
+            Assert.Equal("Oddział J16", BaseData.DajWartosc("select Oddzial from tbl_Naglowek where Id = " + id));
             var fa = Tabela("select P_2A, P_5B, P_13_2, P_15 from tbl_fa_Faktura where IdNaglowka = " + id + " order by P_2A");
             Assert.Equal(new[] { "F/1/2023", "F/2/2023" }, fa.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
             Assert.Equal("7770002233", fa.Rows[0]["P_5B"]);
@@ -152,9 +156,31 @@ namespace JPK.Tests
             var kz = Tabela("select NrZapisu, KodKontaWinien, KodKontaMa from tbl_kr_KontoZapis where IdNaglowka = " + id + " order by NrZapisu");
             Assert.Equal(new[] { "200-1", "300" }, kz.Rows.Cast<DataRow>().Select(r => r[1].ToString()));
             Assert.Equal("201-1", kz.Rows[1]["KodKontaMa"]);
-            Assert.Equal(2, Tabela("select * from tbl_kr_Dziennik where IdNaglowka = " + id).Rows.Count);
+            // An entry's amount is the sum of its debit and credit lines.
+            var dz = Tabela("select DziennikKwotaOperacji from tbl_kr_Dziennik where IdNaglowka = " + id + " order by NrZapisuDziennika");
+            Assert.Equal(new[] { 2460m, 1230m }, dz.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0])));
             Assert.Equal(2, Tabela("select * from tbl_kr_ZOiS where IdNaglowka = " + id).Rows.Count);
             Assert.Equal(2, Szczegoly(lista, id, "gridEX_kr_KontoZapis"));
+        }
+
+        // Layout B after layout A of the same kind in one window: each builds its working table with its own columns.
+        [Fact]
+        public void KlientB_PoKliencieA_FA_KR()
+        {
+            // A fresh window: its tables are built by the first import in it.
+            s.WUI(() => BaseData.DajOkno(BaseData.E_Okna.Lista)?.Close());
+            foreach (var (przycisk, arkuszA, arkuszB) in new[] { ("cmd_JPK_FA_Click", "klient_fa.xls", "klient_fa_b.xlsx"), ("cmd_JPK_KR_Click", "klient_kr.xlsx", "klient_kr.xlsx") })
+            {
+                Importuj(przycisk, KlientA, Wersja("JPK_V7M(1)"), Plik(arkuszA), Okres("AB_A", "2023", "III"));
+                Udane();
+                Importuj(przycisk, KlientB, Plik(arkuszB), Okres("AB_B", "2023", "III"));
+                Udane();
+            }
+            foreach (var nadawca in new[] { "AB_A", "AB_B" })
+            {
+                Assert.Equal(2, Tabela("select * from tbl_fa_Faktura where IdNaglowka = " + Naglowek(frm_Lista.TypyJPK.JPK_FA, nadawca)).Rows.Count);
+                Assert.Equal(2, Tabela("select * from tbl_kr_Dziennik where IdNaglowka = " + Naglowek(frm_Lista.TypyJPK.JPK_KR, nadawca)).Rows.Count);
+            }
         }
 
         [Fact]

@@ -158,6 +158,14 @@ namespace JPK.Tests
                 Assert.True(Pomoc.Pole<Panel>(lista, "panelLista").Visible);
                 Assert.False(Pomoc.Pole<Panel>(lista, "panelSzczegoly").Visible);
                 Assert.True(Pomoc.Pole<Button>(lista, "cmd_JPK_FA").Visible);
+
+                // Enter on the list's current row opens its details too.
+                var g = Siatka(lista);
+                int pozycja = g.GetRows().First(r => Convert.ToInt32(r.Cells["Id"].Value) == id).Position;
+                g.CurrentCell = g.Rows[pozycja].Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                Pomoc.Wywolaj(lista, "gridEXLista_PreviewKeyDown", g, new PreviewKeyDownEventArgs(Keys.Return));
+                Assert.True(Pomoc.Pole<Panel>(lista, "panelSzczegoly").Visible);
+                Pomoc.Klik(lista, "cmd_lista_Click");
             });
         }
 

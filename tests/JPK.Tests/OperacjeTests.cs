@@ -223,6 +223,16 @@ namespace JPK.Tests
                     Assert.Contains(zakupA[0], zakup.GetRows().Select(r => r.Cells["Id"].Text));
                     Karta(lista, "tab_v7_zakup");
                     Zaznacz(zakup, zakupA[0]);
+                    // A right click on a purchase in the buffer offers the assignment.
+                    var komorka = zakup.GetCellDisplayRectangle(zakup.FirstDisplayedScrollingColumnIndex, 0, true);
+                    Cursor.Position = zakup.PointToScreen(new System.Drawing.Point(komorka.X + 2, komorka.Y + komorka.Height / 2));
+                    Pomoc.Wywolaj(lista, "gridEX_V7_Zakup_MouseClick", zakup, new MouseEventArgs(MouseButtons.Right, 1, komorka.X + 2, komorka.Y + komorka.Height / 2, 0));
+                    Assert.True(Pomoc.Pole<ToolStripMenuItem>(lista, "mnu_PrzypiszDoOKresu").Available);
+                    Pomoc.Pole<ContextMenuStrip>(lista, "mnu_PPM").Close();
+                    // Anuluj in the period dialog leaves the purchase in the buffer.
+                    Dialogi.Odpowiedzi.Enqueue((Action<Form>)(f => Pomoc.Klik(f, "cmd_Anuluj_Click")));
+                    Pomoc.Klik(lista, "mnu_PrzypiszDoOKresu_Click");
+                    Assert.Equal("-1", BaseData.DajWartosc("select IdNaglowka from tbl_v7_Zakup where Id = " + zakupA[0]));
                     Dialogi.Odpowiedzi.Enqueue(Okres("2023", "VII", "Bufor"));
                     Pomoc.Klik(lista, "mnu_PrzypiszDoOKresu_Click");
                     Assert.Equal(b, BaseData.DajWartosc("select IdNaglowka from tbl_v7_Zakup where Id = " + zakupA[0]));
@@ -294,6 +304,10 @@ namespace JPK.Tests
                 var grid = Pomoc.Pole<GridEX>(lista, "gridEXZakup");
                 string[] z = Kolumna("select Id from tbl_Zakup where IdNaglowka = " + id + " order by Id");
                 Zaznacz(grid, z[1]);
+                // Anuluj in the period dialog leaves the rows as they are.
+                Dialogi.Odpowiedzi.Enqueue((Action<Form>)(f => Pomoc.Klik(f, "cmd_Anuluj_Click")));
+                Pomoc.Klik(lista, "mnu_wypełnijOkres_Click");
+                Assert.Equal(new[] { "", "" }, Kolumna("select Okres from tbl_Zakup where IdNaglowka = " + id + " order by Id"));
                 Dialogi.Odpowiedzi.Enqueue(Okres("2023", "IX", "Okres"));
                 Pomoc.Klik(lista, "mnu_wypełnijOkres_Click");
                 Assert.Equal(new[] { "", "2023-IX" }, Kolumna("select Okres from tbl_Zakup where IdNaglowka = " + id + " order by Id"));

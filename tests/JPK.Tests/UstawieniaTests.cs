@@ -183,12 +183,14 @@ namespace JPK.Tests
                     Pomoc.Pole<CheckBox>(o, "cb_ZezwolNaZmiany").Checked = false;
                     Pomoc.Pole<CheckBox>(o, "cbZakupDodatnie").Checked = true;
                     Pomoc.Pole<CheckBox>(o, "cbSprzedazUjemne").Checked = true;
-                    Pomoc.Pole<UIComboBox>(o, "cmb_BramkaMF").SelectedIndex = 1;
-                    Assert.Equal(AppDomain.CurrentDomain.BaseDirectory + "testowy.pem", Pole(o, "txt_CertyfikatMF").Text);
                     File.WriteAllText(klucz, "-----BEGIN CERTIFICATE-----\n-----END CERTIFICATE-----\n");
                     Dialogi.Odpowiedzi.Enqueue(klucz);
                     Pomoc.Klik(o, "cmd_CertyfikatMF_Click");
                     Assert.Equal(klucz, Pole(o, "txt_CertyfikatMF").Text);
+                    Pomoc.Klik(o, "cmd_ZapiszUU_Click");
+                    // Bramka testowa podstawia swój klucz, który nie przetrwa restartu (bramka wraca na produkcyjną).
+                    Pomoc.Pole<UIComboBox>(o, "cmb_BramkaMF").SelectedIndex = 1;
+                    Assert.Equal(AppDomain.CurrentDomain.BaseDirectory + "testowy.pem", Pole(o, "txt_CertyfikatMF").Text);
                     Pomoc.Klik(o, "cmd_ZapiszUU_Click");
                     Assert.Equal("Testowa", BaseData.BramkaMF);
                     Assert.Equal("Testowa", Pomoc.Pole<ToolStripStatusLabel>(s.Okno, "pnl_Bramka").Text);
