@@ -140,7 +140,9 @@ namespace Janus.Windows.GridEX
             if (t != null) v = t.DefaultView;
             if (IsCurrentCellInEditMode) CancelEdit();
             base.DataSource = null;
+            if (view?.Table != null) view.Table.RowDeleting -= RowLeaving;
             view = v;
+            if (v?.Table != null) v.Table.RowDeleting += RowLeaving;
             rows.Clear();
             var cols = new List<GridEXColumn>();
             if (checkKey != null)
@@ -172,6 +174,13 @@ namespace Janus.Windows.GridEX
                 base.Columns.Add(g);
             }
             base.DataSource = v;
+        }
+
+        // An edit in progress ends, uncommitted, when its row is deleted: Mono's grid would keep the
+        // editor of the removed row current, and the next binding would reach for that row.
+        void RowLeaving(object sender, DataRowChangeEventArgs e)
+        {
+            if (IsCurrentCellInEditMode && CurrentRow?.DataRow == e.Row) CancelEdit();
         }
 
         internal GridEXRow RowAt(int i)
@@ -387,7 +396,10 @@ namespace Janus.Windows.GridEX
             lastPress = now;
             var h = base.HitTest(e.X, e.Y);
             dragFrom = e.Button == MouseButtons.Left && h.RowIndex >= 0 ? e.Location : Point.Empty;
-            base.OnMouseDown(e);
+            // As in the grid it stands in for, a right press on the current cell selects its row for the
+            // menu and starts no cell edit (Mono's grid would begin one).
+            if (e.Button == MouseButtons.Right && h.RowIndex >= 0 && h.RowIndex == CurrentCellAddress.Y && h.ColumnIndex == CurrentCellAddress.X) Rows[h.RowIndex].Selected = true;
+            else base.OnMouseDown(e);
             MouseDown?.Invoke(this, e);
         }
 

@@ -233,6 +233,9 @@ namespace JPK.Tests
                     Dialogi.Odpowiedzi.Enqueue((Action<Form>)(f => Pomoc.Klik(f, "cmd_Anuluj_Click")));
                     Pomoc.Klik(lista, "mnu_PrzypiszDoOKresu_Click");
                     Assert.Equal("-1", BaseData.DajWartosc("select IdNaglowka from tbl_v7_Zakup where Id = " + zakupA[0]));
+                    // A cell of the purchase still being edited when it leaves the buffer holds up no later details.
+                    zakup.CurrentCell = zakup.Rows[Array.FindIndex(zakup.GetRows(), r => r.Cells["Id"].Text == zakupA[0])].Cells["NrDostawcy"];
+                    zakup.BeginEdit(true);
                     Dialogi.Odpowiedzi.Enqueue(Okres("2023", "VII", "Bufor"));
                     Pomoc.Klik(lista, "mnu_PrzypiszDoOKresu_Click");
                     Assert.Equal(b, BaseData.DajWartosc("select IdNaglowka from tbl_v7_Zakup where Id = " + zakupA[0]));
@@ -243,6 +246,7 @@ namespace JPK.Tests
                     BaseData.WstawWartosc("update tbl_Naglowek set Status = 'Wysłany' where Id = " + b);
                     Pomoc.Klik(lista, "cmd_lista_Click");
                     Szczegoly(lista, b);
+                    Assert.Contains(zakupA[0], zakup.GetRows().Select(r => r.Cells["Id"].Text));
                     Karta(lista, "tab_v7_zakup");
                     Zaznacz(zakup, zakupA[0]);
                     Dialogi.Zeruj();
