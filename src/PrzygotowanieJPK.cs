@@ -65,9 +65,9 @@ namespace JPK
             {
                 zipFile.CompressionMethod = CompressionMethod.Deflate;
                 zipFile.UseZip64WhenSaving = Zip64Option.AsNecessary;
-                // DotNetZip writes output larger than 60 MiB as a segmented archive instead of a
+                // A segment size of zero makes DotNetZip write the whole archive as a
                 // single file.
-                zipFile.MaxOutputSegmentSize = 60 * 1048576;
+                zipFile.MaxOutputSegmentSize = 0;
                 // An empty directory path stores the file at the archive root.
                 zipFile.AddFile(sInputFile, "");
                 zipFile.Save(text);
