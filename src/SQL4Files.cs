@@ -11,8 +11,8 @@ namespace JPK
     public class SQL4Files
     {
         /// <summary>
-        /// Returns -1 on every path, so the result cannot tell success from failure; any exception
-        /// from opening or executing is swallowed.
+        /// Returns 0 on success and -1 on failure; any exception from opening or executing is
+        /// swallowed.
         /// </summary>
         public long uploadFileToDatabase(byte[] bplik, int TypJPK, int TypPliku, string IdNaglowka)
         {
@@ -57,6 +57,7 @@ namespace JPK
                 //Call the sp 
                 oConnection.Open();
                 oCommand.ExecuteNonQuery();
+                lResult = 0;
                 // Close is reached only on success; after an exception the connection is left for
                 // finalization rather than closed here.
                 oConnection.Close();
@@ -69,7 +70,7 @@ namespace JPK
         }
         /// <summary>
         /// Calls the same procedure with the same parameters as uploadFileToDatabase, so both
-        /// methods store the file the same way and both return -1.
+        /// methods store the file the same way and both return 0 on success and -1 on failure.
         /// </summary>
         public long uploadInitUploadToDatabase(byte[] bplik, int TypJPK, int TypPliku, string IdNaglowka)
         {
@@ -111,6 +112,7 @@ namespace JPK
                 //Call the sp 
                 oConnection.Open();
                 oCommand.ExecuteNonQuery();
+                lResult = 0;
                 oConnection.Close();
             }
             catch (Exception ex)
