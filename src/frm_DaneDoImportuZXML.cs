@@ -650,8 +650,10 @@ namespace JPK
                 DialogResult = DialogResult.OK;
                 Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Exception blad = ex.InnerException != null ? ex.InnerException : ex;
+                MessageBox.Show(this, blad.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
