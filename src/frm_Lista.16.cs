@@ -366,6 +366,7 @@ namespace JPK {
 							} catch (Exception ex){
 								MessageBox.Show("Błąd podczas grupowania faktur "  + ex.Message);
 							}
+							cnn.Close();
 							sql = "Select * from dbo.tbl_fa_Faktura where id = 0";
 							adapter = new SqlDataAdapter(sql, BaseData.CurrCnnStr);
 							cnn = new SqlConnection(BaseData.CurrCnnStr);
@@ -574,6 +575,11 @@ namespace JPK {
 					    // in any of them become several entries, which is what this message warns
 					    // about.
 					    MessageBox.Show("Proszę zwrócić uwagę, że wszystkie pozycje w Excelu posiadające ten sam JournalID i DocumentID powinny zawierać te same dane Dziennika (OpisDziennika, NrDowoduKsiegowego ,RodzajDowodu ,DataOperacji,DataDowodu, DataKsiegowania,KodOperatora,OpisOperacji) ");
+					    throw;
+					  }
+					  finally
+					  {
+					    cnn.Close();
 					  }
 					  }
 						#region Dziennik
@@ -674,7 +680,7 @@ namespace JPK {
 							cmd.Parameters.Add(new SqlParameter("@KwotaWinienWaluta", SqlDbType.Money, 256, "KwotaWinienWaluta"));
 							cmd.Parameters.Add(new SqlParameter("@KodWalutyWinien", SqlDbType.VarChar, 256, "KodWalutyWinien"));
 							cmd.Parameters.Add(new SqlParameter("@OpisZapisuWinien", SqlDbType.VarChar, 256, "OpisZapisuWinien"));
-							cmd.Parameters.Add(new SqlParameter("@KodKontaMa", SqlDbType.VarChar, 8, "KodKontaMa"));
+							cmd.Parameters.Add(new SqlParameter("@KodKontaMa", SqlDbType.VarChar, 256, "KodKontaMa"));
 							cmd.Parameters.Add(new SqlParameter("@KwotaMa", SqlDbType.Money, 8, "KwotaMa"));
 							cmd.Parameters.Add(new SqlParameter("@KwotaMaWaluta", SqlDbType.Money, 256, "KwotaMaWaluta"));
 							cmd.Parameters.Add(new SqlParameter("@KodWalutyMa", SqlDbType.VarChar, 256, "KodWalutyMa"));
