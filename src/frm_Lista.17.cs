@@ -125,9 +125,8 @@ namespace JPK
                 cmd.Parameters.Add(new SqlParameter("@KwotaWinienWaluta", SqlDbType.Money, 256, "KwotaWinienWaluta"));
                 cmd.Parameters.Add(new SqlParameter("@KodWalutyWinien", SqlDbType.VarChar, 256, "KodWalutyWinien"));
                 cmd.Parameters.Add(new SqlParameter("@OpisZapisuWinien", SqlDbType.VarChar, 256, "OpisZapisuWinien"));
-                // KodKontaMa is sent as VarChar with size 8, so account codes longer than 8
-                // characters are cut. KodKontaWinien uses size 256.
-                cmd.Parameters.Add(new SqlParameter("@KodKontaMa", SqlDbType.VarChar, 8, "KodKontaMa"));
+                // KodKontaMa is sent as VarChar with size 256, the same as KodKontaWinien.
+                cmd.Parameters.Add(new SqlParameter("@KodKontaMa", SqlDbType.VarChar, 256, "KodKontaMa"));
                 cmd.Parameters.Add(new SqlParameter("@KwotaMa", SqlDbType.Money, 8, "KwotaMa"));
                 cmd.Parameters.Add(new SqlParameter("@KwotaMaWaluta", SqlDbType.Money, 256, "KwotaMaWaluta"));
                 cmd.Parameters.Add(new SqlParameter("@KodWalutyMa", SqlDbType.VarChar, 256, "KodWalutyMa"));
