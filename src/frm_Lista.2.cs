@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Net.NetworkInformation;
@@ -268,10 +269,9 @@ namespace JPK
                     FindPrzedzialDatDelegate myDel = FindDaty;
                     frm_WyszukiwaniePrzedzialDat frm_Daty = new frm_WyszukiwaniePrzedzialDat(myDel);
                     frm_Daty.ShowDialog();
-                    // The date range is exclusive at both ends and uses DateTime.ToString, so the
-                    // text sent to SQL follows the current culture; the query itself sets
-                    // dateformat ymd.
-                    FiltrSql = "and DataWytworzeniaJPK > '" + DataOd.ToString() + "' and DataWytworzeniaJPK < '" + DataDo.ToString() + "'";
+                    // The date range is exclusive at both ends and is written as year-month-day
+                    // with the invariant culture, matching the query's dateformat ymd.
+                    FiltrSql = "and DataWytworzeniaJPK > '" + DataOd.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "' and DataWytworzeniaJPK < '" + DataDo.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
                     WypelnijGridex(chk_scalone.Checked, chk_Wyslane.Checked);
                 }
                 if (e.Node.Name == "Nadawca")
