@@ -470,10 +470,10 @@ namespace JPK
 							{
 								adres = array.GetValue(wiersz, 2).ToString();
 							}
-							// Since an empty NIP was already replaced with "BRAK", this check
-							// never fires for a missing NIP alone. Name and address both being
-							// empty leads to the registry lookup below instead.
-							if (nazwa == "" && adres == "" && nip == "")
+							// The NIP is checked in the cell itself, since an empty one was already
+							// replaced with "BRAK". Name and address both being empty with a NIP
+							// given leads to the registry lookup below instead.
+							if (nazwa == "" && adres == "" && (array.GetValue(wiersz, 4) == null || array.GetValue(wiersz, 4).ToString() == ""))
 							{
 								@delegate.Method.Invoke(@delegate.Target, new object[] { "W pliku stwierdzono brak danych danych sprzedawcy ,wiersz: " + wiersz.ToString(), 2 });
 								result = false;

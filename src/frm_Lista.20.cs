@@ -621,7 +621,7 @@ namespace JPK
                             // When the tax number, name and address are all empty, the row is
                             // reported at level 2 and not added. The method will return false, but
                             // the loop goes on to later rows.
-                            if (sNazwaKontrachenta == "" && sRegon == "" && sKontrachent == "")
+                            if (sNazwaKontrachenta == "" && sRegon == "" && (value2_array.GetValue(i, 4) == null || value2_array.GetValue(i, 4).ToString() == ""))
                             {
                                 object[] parametry1 = { "W pliku stwierdzono brak danych danych sprzedawcy ,wiersz: " + i.ToString(), 2 };
                                 delegatWalidacja.Method.Invoke(delegatWalidacja.Target, parametry1);
