@@ -61,12 +61,13 @@ namespace JPK
             daSchema.SelectCommand.CommandText = "select * from dbo.tbl_Zakup";
             daSchema.FillSchema(_Ds, SchemaType.Source, "Zakup");
             string sSelect = "";
-            if (xlData[2, 1].ToString() == "Business Unit")
+            string sRodzaj = (xlData != null && xlData.GetLength(0) >= 2) ? xlData[2, 1]?.ToString() : null;
+            if (sRodzaj == "Business Unit")
             {
                 sSelect = "Sprzedaz";
             }
 
-            if (xlData[2, 1].ToString() == "Supplier")
+            if (sRodzaj == "Supplier")
             {
                 sSelect = "Zakup";
             }
