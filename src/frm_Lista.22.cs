@@ -302,10 +302,9 @@ namespace JPK
                         if (cellValues.GetValue(x, 17)?.ToString() == "PLRED2")
                             dr["P_14_3"] = (cellValues.GetValue(x, 15) == null) ? DBNull.Value : cellValues.GetValue(x, 15);
 
-                        // The gross total is net plus tax, for example 100 + 23 = 123. This line
-                        // throws when column 14 or 15 is empty, and the catch below then ends the
-                        // whole import.
-                        dr["P_15"] = Convert.ToDecimal(cellValues.GetValue(x, 14).ToString()) + Convert.ToDecimal(cellValues.GetValue(x, 15).ToString());
+                        // The gross total is net plus tax, for example 100 + 23 = 123. An empty
+                        // column 14 or 15 counts as 0.
+                        dr["P_15"] = Convert.ToDecimal((cellValues.GetValue(x, 14) ?? "0").ToString()) + Convert.ToDecimal((cellValues.GetValue(x, 15) ?? "0").ToString());
 
                         dr["P_16"] = "false";
                         dr["P_17"] = "false";
