@@ -284,11 +284,9 @@ namespace JPK
                                         dr["P_14_5"] = val15;/// odwrotne obciązenie - wszystkie pozostałe
 
                                 }
-                                // Convert.ToDecimal throws on DBNull. A row missing either the net
-                                // amount (14) or the tax amount (15) therefore ends the import
-                                // through the catch below. For example, 100 and 23 give P_15 =
-                                // 123.
-                                dr["P_15"] = Convert.ToDecimal(val14) + Convert.ToDecimal(val15);
+                                // An empty net amount (14) or tax amount (15) counts as 0. For
+                                // example, 100 and 23 give P_15 = 123.
+                                dr["P_15"] = (val14 == System.DBNull.Value ? 0m : Convert.ToDecimal(val14)) + (val15 == System.DBNull.Value ? 0m : Convert.ToDecimal(val15));
 
                                 dr["P_14_1W"] = System.DBNull.Value;
                                 dr["P_14_2W"] = System.DBNull.Value;
@@ -350,7 +348,7 @@ namespace JPK
                                         dr["P_14_4"] = val32;/// w walucie obcej odwrotne obciążenie
 
                                     if (valueArray.GetValue(NrWiersza, 18)?.ToString() == "OOS")
-                                        dr["P_14_5W"] = val32;/// odwrotne obciązenie - wszystkie pozostałe
+                                        dr["P_14_5"] = val32;/// odwrotne obciązenie - wszystkie pozostałe
 
                                 }
                                 // This is the same total as in the PLN branch, but from the
@@ -391,10 +389,10 @@ namespace JPK
                             dr["P_106E_3"] = "false";
                             dr["P_106E_3A"] = "false";
 
-                            // Column 34 has no null check and throws when it is empty. Only the
+                            // An empty column 34 gives a normal VAT invoice. Only the
                             // exact text "CR" marks a correction. Any other value is a normal VAT
                             // invoice.
-                            dr["RodzajFaktury"] = (valueArray.GetValue(NrWiersza, 34).ToString() == "CR") ? "KOREKTA" : "VAT";
+                            dr["RodzajFaktury"] = (valueArray.GetValue(NrWiersza, 34)?.ToString() == "CR") ? "KOREKTA" : "VAT";
                             if (dr["RodzajFaktury"].ToString()== "KOREKTA")
                             {
                                 // The corrected-invoice period falls back to the current time when
