@@ -504,66 +504,66 @@ namespace JPK
                         // Columns 1 to 60 map to P_10..P_69, with P_n taken from column n - 9. A
                         // cell that fails TryParse after the dot-to-comma change, including an
                         // empty cell, stores 0 instead of throwing.
-                        newRow["P_10"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 1)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 1).ToString() : "0");
-                        newRow["P_11"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 2)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 2).ToString() : "0");
-                        newRow["P_12"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 3)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 3).ToString() : "0");
-                        newRow["P_13"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 4)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 4).ToString() : "0");
-                        newRow["P_14"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 5)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 5).ToString() : "0");
-                        newRow["P_15"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 6)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 6).ToString() : "0");
-                        newRow["P_16"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 7)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 7).ToString() : "0");
-                        newRow["P_17"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 8)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 8).ToString() : "0");
-                        newRow["P_18"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 9)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 9).ToString() : "0");
-                        newRow["P_19"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 10)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 10).ToString() : "0");
-                        newRow["P_20"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 11)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 11).ToString() : "0");
-                        newRow["P_21"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 12)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 12).ToString() : "0");
-                        newRow["P_22"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 13)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 13).ToString() : "0");
-                        newRow["P_23"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 14)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 14).ToString() : "0");
-                        newRow["P_24"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 15)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 15).ToString() : "0");
-                        newRow["P_25"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 16)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 16).ToString() : "0");
-                        newRow["P_26"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 17)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 17).ToString() : "0");
-                        newRow["P_27"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 18)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 18).ToString() : "0");
-                        newRow["P_28"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 19)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 19).ToString() : "0");
-                        newRow["P_29"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 20)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 20).ToString() : "0");
-                        newRow["P_30"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 21)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 21).ToString() : "0");
-                        newRow["P_31"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 22)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 22).ToString() : "0");
-                        newRow["P_32"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 23)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 23).ToString() : "0");
-                        newRow["P_33"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 24)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 24).ToString() : "0");
-                        newRow["P_34"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 25)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 25).ToString() : "0");
-                        newRow["P_35"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 26)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 26).ToString() : "0");
-                        newRow["P_36"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 27)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 27).ToString() : "0");
-                        newRow["P_37"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 28)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 28).ToString() : "0");
-                        newRow["P_38"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 29)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 29).ToString() : "0");
-                        newRow["P_39"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 30)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 30).ToString() : "0");
-                        newRow["P_40"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 31)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 31).ToString() : "0");
-                        newRow["P_41"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 32)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 32).ToString() : "0");
-                        newRow["P_42"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 33)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 33).ToString() : "0");
-                        newRow["P_43"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 34)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 34).ToString() : "0");
-                        newRow["P_44"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 35)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 35).ToString() : "0");
-                        newRow["P_45"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 36)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 36).ToString() : "0");
-                        newRow["P_46"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 37)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 37).ToString() : "0");
-                        newRow["P_47"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 38)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 38).ToString() : "0");
-                        newRow["P_48"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 39)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 39).ToString() : "0");
-                        newRow["P_49"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 40)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 40).ToString() : "0");
-                        newRow["P_50"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 41)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 41).ToString() : "0");
-                        newRow["P_51"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 42)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 42).ToString() : "0");
-                        newRow["P_52"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 43)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 43).ToString() : "0");
-                        newRow["P_53"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 44)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 44).ToString() : "0");
-                        newRow["P_54"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 45)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 45).ToString() : "0");
-                        newRow["P_55"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 46)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 46).ToString() : "0");
-                        newRow["P_56"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 47)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 47).ToString() : "0");
-                        newRow["P_57"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 48)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 48).ToString() : "0");
-                        newRow["P_58"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 49)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 49).ToString() : "0");
-                        newRow["P_59"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 50)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 50).ToString() : "0");
-                        newRow["P_60"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 51)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 51).ToString() : "0");
-                        newRow["P_61"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 52)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 52).ToString() : "0");
-                        newRow["P_62"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 53)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 53).ToString() : "0");
-                        newRow["P_63"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 54)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 54).ToString() : "0");
-                        newRow["P_64"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 55)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 55).ToString() : "0");
-                        newRow["P_65"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 56)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 56).ToString() : "0");
-                        newRow["P_66"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 57)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 57).ToString() : "0");
-                        newRow["P_67"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 58)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 58).ToString() : "0");
-                        newRow["P_68"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 59)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 59).ToString() : "0");
-                        newRow["P_69"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 60)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 60).ToString() : "0");
+                        newRow["P_10"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 1)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 1).ToString().Replace(".", ",") : "0");
+                        newRow["P_11"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 2)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 2).ToString().Replace(".", ",") : "0");
+                        newRow["P_12"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 3)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 3).ToString().Replace(".", ",") : "0");
+                        newRow["P_13"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 4)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 4).ToString().Replace(".", ",") : "0");
+                        newRow["P_14"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 5)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 5).ToString().Replace(".", ",") : "0");
+                        newRow["P_15"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 6)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 6).ToString().Replace(".", ",") : "0");
+                        newRow["P_16"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 7)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 7).ToString().Replace(".", ",") : "0");
+                        newRow["P_17"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 8)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 8).ToString().Replace(".", ",") : "0");
+                        newRow["P_18"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 9)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 9).ToString().Replace(".", ",") : "0");
+                        newRow["P_19"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 10)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 10).ToString().Replace(".", ",") : "0");
+                        newRow["P_20"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 11)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 11).ToString().Replace(".", ",") : "0");
+                        newRow["P_21"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 12)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 12).ToString().Replace(".", ",") : "0");
+                        newRow["P_22"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 13)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 13).ToString().Replace(".", ",") : "0");
+                        newRow["P_23"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 14)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 14).ToString().Replace(".", ",") : "0");
+                        newRow["P_24"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 15)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 15).ToString().Replace(".", ",") : "0");
+                        newRow["P_25"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 16)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 16).ToString().Replace(".", ",") : "0");
+                        newRow["P_26"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 17)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 17).ToString().Replace(".", ",") : "0");
+                        newRow["P_27"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 18)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 18).ToString().Replace(".", ",") : "0");
+                        newRow["P_28"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 19)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 19).ToString().Replace(".", ",") : "0");
+                        newRow["P_29"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 20)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 20).ToString().Replace(".", ",") : "0");
+                        newRow["P_30"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 21)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 21).ToString().Replace(".", ",") : "0");
+                        newRow["P_31"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 22)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 22).ToString().Replace(".", ",") : "0");
+                        newRow["P_32"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 23)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 23).ToString().Replace(".", ",") : "0");
+                        newRow["P_33"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 24)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 24).ToString().Replace(".", ",") : "0");
+                        newRow["P_34"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 25)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 25).ToString().Replace(".", ",") : "0");
+                        newRow["P_35"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 26)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 26).ToString().Replace(".", ",") : "0");
+                        newRow["P_36"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 27)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 27).ToString().Replace(".", ",") : "0");
+                        newRow["P_37"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 28)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 28).ToString().Replace(".", ",") : "0");
+                        newRow["P_38"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 29)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 29).ToString().Replace(".", ",") : "0");
+                        newRow["P_39"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 30)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 30).ToString().Replace(".", ",") : "0");
+                        newRow["P_40"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 31)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 31).ToString().Replace(".", ",") : "0");
+                        newRow["P_41"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 32)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 32).ToString().Replace(".", ",") : "0");
+                        newRow["P_42"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 33)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 33).ToString().Replace(".", ",") : "0");
+                        newRow["P_43"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 34)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 34).ToString().Replace(".", ",") : "0");
+                        newRow["P_44"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 35)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 35).ToString().Replace(".", ",") : "0");
+                        newRow["P_45"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 36)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 36).ToString().Replace(".", ",") : "0");
+                        newRow["P_46"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 37)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 37).ToString().Replace(".", ",") : "0");
+                        newRow["P_47"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 38)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 38).ToString().Replace(".", ",") : "0");
+                        newRow["P_48"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 39)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 39).ToString().Replace(".", ",") : "0");
+                        newRow["P_49"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 40)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 40).ToString().Replace(".", ",") : "0");
+                        newRow["P_50"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 41)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 41).ToString().Replace(".", ",") : "0");
+                        newRow["P_51"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 42)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 42).ToString().Replace(".", ",") : "0");
+                        newRow["P_52"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 43)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 43).ToString().Replace(".", ",") : "0");
+                        newRow["P_53"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 44)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 44).ToString().Replace(".", ",") : "0");
+                        newRow["P_54"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 45)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 45).ToString().Replace(".", ",") : "0");
+                        newRow["P_55"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 46)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 46).ToString().Replace(".", ",") : "0");
+                        newRow["P_56"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 47)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 47).ToString().Replace(".", ",") : "0");
+                        newRow["P_57"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 48)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 48).ToString().Replace(".", ",") : "0");
+                        newRow["P_58"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 49)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 49).ToString().Replace(".", ",") : "0");
+                        newRow["P_59"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 50)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 50).ToString().Replace(".", ",") : "0");
+                        newRow["P_60"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 51)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 51).ToString().Replace(".", ",") : "0");
+                        newRow["P_61"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 52)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 52).ToString().Replace(".", ",") : "0");
+                        newRow["P_62"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 53)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 53).ToString().Replace(".", ",") : "0");
+                        newRow["P_63"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 54)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 54).ToString().Replace(".", ",") : "0");
+                        newRow["P_64"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 55)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 55).ToString().Replace(".", ",") : "0");
+                        newRow["P_65"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 56)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 56).ToString().Replace(".", ",") : "0");
+                        newRow["P_66"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 57)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 57).ToString().Replace(".", ",") : "0");
+                        newRow["P_67"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 58)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 58).ToString().Replace(".", ",") : "0");
+                        newRow["P_68"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 59)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 59).ToString().Replace(".", ",") : "0");
+                        newRow["P_69"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 60)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 60).ToString().Replace(".", ",") : "0");
 
                         // Column 61 is stored as read, or as DBNull when empty.
                         newRow["P_ORDZU"] = xArr_JPK_DEKLARACJA.GetValue(w, 61) == null ? DBNull.Value : xArr_JPK_DEKLARACJA.GetValue(w, 61);
@@ -573,9 +573,9 @@ namespace JPK
                         if (Naglowek.WariantFormularza == "2")
                         {
                             // Column 62 goes to P_540, 63 to P_560 and 64 to P_660.
-                            newRow["P_540"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 62)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 62).ToString() : "0");
-                            newRow["P_560"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 63)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 63).ToString() : "0");
-                            newRow["P_660"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 64)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 64).ToString() : "0");
+                            newRow["P_540"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 62)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 62).ToString().Replace(".", ",") : "0");
+                            newRow["P_560"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 63)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 63).ToString().Replace(".", ",") : "0");
+                            newRow["P_660"] = Convert.ToDouble(double.TryParse(xArr_JPK_DEKLARACJA.GetValue(w, 64)?.ToString()?.Replace(".", ","), out result) ? xArr_JPK_DEKLARACJA.GetValue(w, 64).ToString().Replace(".", ",") : "0");
                         }
                         
                         _Ds.Tables["Deklaracja"].Rows.Add(newRow);
@@ -591,7 +591,8 @@ namespace JPK
             catch (Exception ex)
             {
                 // The outer catch covers opening Excel, reading the ranges, preparing the schemas
-                // and the header rows. bRes is not changed here.
+                // and the header rows. A failure here also makes the method return false.
+                bRes = false;
                 MessageBox.Show("Wystąpił błąd" + ex.Message + "Linia:" + i.ToString());
             }
 
