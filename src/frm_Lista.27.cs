@@ -259,10 +259,10 @@ namespace JPK
                         rNowyWierszNaglowka["P_16"] = ApSprzedazData.GetValue(numRows2, 25) == null ? "" : ApSprzedazData.GetValue(numRows2, 25).ToString().Replace(".", ","); ;
                         rNowyWierszNaglowka["P_17"] = ApSprzedazData.GetValue(numRows2, 26) == null ? "" : ApSprzedazData.GetValue(numRows2, 26).ToString().Replace(".", ","); ;
                         rNowyWierszNaglowka["P_18"] = ApSprzedazData.GetValue(numRows2, 27) == null ? "" : ApSprzedazData.GetValue(numRows2, 27).ToString().Replace(".", ","); ;
-                        // Flag cells count as true only for "1" or lowercase "true". Excel boolean
-                        // cells return "True" from ToString, so those map to 0 here;
+                        // Flag cells count as true for "1" or "true" in any letter case. Excel boolean
+                        // cells return "True" from ToString, so those map to 1 here;
                         // BoolFromString above lowercases its input, but it is not used.
-                        if (ApSprzedazData.GetValue(numRows2, 28)?.ToString() == "1" || ApSprzedazData.GetValue(numRows2, 28)?.ToString()?.ToString() == "true")
+                        if (ApSprzedazData.GetValue(numRows2, 28)?.ToString() == "1" || ApSprzedazData.GetValue(numRows2, 28)?.ToString()?.ToLowerInvariant() == "true")
                             rNowyWierszNaglowka["P_18A"] = 1;
                         else
                             rNowyWierszNaglowka["P_18A"] = 0;
@@ -278,7 +278,7 @@ namespace JPK
                         rNowyWierszNaglowka["P_21B"] = ApSprzedazData.GetValue(numRows2, 38) == null ? "" : ApSprzedazData.GetValue(numRows2, 38).ToString();
                         rNowyWierszNaglowka["P_21C"] = ApSprzedazData.GetValue(numRows2, 39) == null ? "" : ApSprzedazData.GetValue(numRows2, 39).ToString();
 
-                        if (ApSprzedazData.GetValue(numRows2, 40)?.ToString() == "1" || ApSprzedazData.GetValue(numRows2, 40)?.ToString() == "true")
+                        if (ApSprzedazData.GetValue(numRows2, 40)?.ToString() == "1" || ApSprzedazData.GetValue(numRows2, 40)?.ToString()?.ToLowerInvariant() == "true")
                             rNowyWierszNaglowka["P_22"] = 1;
                         else
                             rNowyWierszNaglowka["P_22"] = 0;
@@ -292,11 +292,11 @@ namespace JPK
                             rNowyWierszNaglowka["P_22A"] = ApSprzedazData.GetValue(numRows2, 41).ToString();
                         // P_22B and P_22C store DBNull when the flag is not set, whereas P_18A and
                         // P_22 store 0.
-                        if (ApSprzedazData.GetValue(numRows2, 42)?.ToString() == "1" || ApSprzedazData.GetValue(numRows2, 42)?.ToString() == "true")
+                        if (ApSprzedazData.GetValue(numRows2, 42)?.ToString() == "1" || ApSprzedazData.GetValue(numRows2, 42)?.ToString()?.ToLowerInvariant() == "true")
                             rNowyWierszNaglowka["P_22B"] = 1;
                         else
                             rNowyWierszNaglowka["P_22B"] = System.DBNull.Value;
-                        if (ApSprzedazData.GetValue(numRows2, 43)?.ToString() == "1" || ApSprzedazData.GetValue(numRows2, 43)?.ToString() == "true")
+                        if (ApSprzedazData.GetValue(numRows2, 43)?.ToString() == "1" || ApSprzedazData.GetValue(numRows2, 43)?.ToString()?.ToLowerInvariant() == "true")
                             rNowyWierszNaglowka["P_22C"] = 1;
                         else
                             rNowyWierszNaglowka["P_22C"] = System.DBNull.Value;
