@@ -273,14 +273,14 @@ namespace JPK
 		}
 
 		/// <summary>
-		/// Maps months 4–6 to 1, 7–9 to 2 and 10–12 to 3. Months 1–3 fall through to 4.
+		/// Maps months 1–3 to 1, 4–6 to 2 and 7–9 to 3. Months 10–12 fall through to 4.
 		/// </summary>
 		public int DajKwartal(DateTime date)
 		{
 
-			if (date.Month >= 4 && date.Month <= 6) return 1;
-			else if (date.Month >= 7 && date.Month <= 9) return 2;
-			else if (date.Month >= 10 && date.Month <= 12) return 3;
+			if (date.Month >= 1 && date.Month <= 3) return 1;
+			else if (date.Month >= 4 && date.Month <= 6) return 2;
+			else if (date.Month >= 7 && date.Month <= 9) return 3;
 			else return 4;
 		}
 
