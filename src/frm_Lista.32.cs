@@ -76,9 +76,9 @@ namespace JPK
         private void gridEXLista_KeyDown(object sender, KeyEventArgs e)
         {
 
-            // Ctrl with any key toggles the current row's check; CurrentRow is null on an empty
-            // grid and this handler has no catch.
-            if ((Control.ModifierKeys & Keys.Control) != 0)
+            // Ctrl with any key toggles the current row's check; an empty grid has no current
+            // row, so nothing is toggled.
+            if ((Control.ModifierKeys & Keys.Control) != 0 && gridEXLista.CurrentRow != null)
             {
                 if (gridEXLista.CurrentRow.IsChecked)
                 {
@@ -267,9 +267,13 @@ namespace JPK
 
             string test = "";
             Point targetPoint = treeViewFoldery.PointToClient(new Point(e.X, e.Y));
-            // GetNodeAt returns null when the drop lands on empty space below the nodes, and the
-            // update loop dereferences targetNode.
+            // GetNodeAt returns null when the drop lands on empty space below the nodes; such a
+            // drop changes nothing.
             TreeNode targetNode = treeViewFoldery.GetNodeAt(targetPoint.X, targetPoint.Y);
+            if (targetNode == null)
+            {
+                return;
+            }
 
             foreach (GridEXRow item in myDropNode)
             {
