@@ -222,10 +222,9 @@ namespace JPK
                 SqlCommand UpdateCommand = new SqlCommand();
 
 
-                // Unlike the sales statement, this text sets no dateformat and does not replace
-                // commas. Date and amount strings are therefore converted using the server session
-                // settings as they are.
-                filter = @" UPDATE [dbo].[tbl_V7_Zakup]
+                // Like the sales statement, this text sets dateformat ymd and replaces a comma
+                // decimal in the amount strings with a dot before the server converts them.
+                filter = @"set dateformat ymd UPDATE [dbo].[tbl_V7_Zakup]
    SET [LpZakupu] =				@LpZakupu
       ,[KodKrajuNadaniaTIN] =   @KodKrajuNadaniaTIN
       ,[NrDostawcy] =			@NrDostawcy
@@ -236,15 +235,15 @@ namespace JPK
       ,[DokumentZakupu] =		@DokumentZakupu
       ,[MPP] =					@MPP
       ,[IMP] =					@IMP
-      ,[K_40] =					@K_40
-      ,[K_41] =					@K_41
-      ,[K_42] =					@K_42
-      ,[K_43] =					@K_43
-      ,[K_44] =					@K_44
-      ,[K_45] =					@K_45
-      ,[K_46] =					@K_46
-      ,[K_47] =					@K_47
-      ,[ZakupVAT_Marza] =		@ZakupVAT_Marza
+      ,[K_40] =					replace(@K_40,',','.')
+      ,[K_41] =					replace(@K_41,',','.')
+      ,[K_42] =					replace(@K_42,',','.')
+      ,[K_43] =					replace(@K_43,',','.')
+      ,[K_44] =					replace(@K_44,',','.')
+      ,[K_45] =					replace(@K_45,',','.')
+      ,[K_46] =					replace(@K_46,',','.')
+      ,[K_47] =					replace(@K_47,',','.')
+      ,[ZakupVAT_Marza] =		replace(@ZakupVAT_Marza,',','.')
       ,[IdNaglowka] =			@IdNaglowka
       ,[Okres] =				@Okres
       ,[Sciezka] =				@Sciezka
