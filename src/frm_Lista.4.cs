@@ -396,8 +396,8 @@ namespace JPK
                 requestWriter.Close();
                 string res = "";
 
-                // A WebException that carries no response gives a null ex.Response here, and the
-                // resulting exception reaches the outer handler instead of returning false.
+                // A WebException that carries no response shows its own message and returns false,
+                // like one that carries a response.
                 try
                         {
                     var response = (HttpWebResponse)request.GetResponse();
@@ -409,6 +409,11 @@ namespace JPK
                 }
                 catch (WebException ex)
                 {
+                    if (ex.Response == null)
+                    {
+                        MessageBox.Show("Wystąpił błąd :" + ex.Message, "InitUpload...");
+                        return false;
+                    }
                     using (var r = new StreamReader(ex.Response.GetResponseStream()))
                     {
                         var responseText = r.ReadToEnd();
@@ -510,7 +515,7 @@ namespace JPK
                     
                 WriteJSONToRequest((HttpWebRequest)request, strPostJSON);
 
-                // A FinishUpload error is shown, but the method still returns true and the row is
+                // A FinishUpload error is shown, the method returns false and the row is
                 // not marked as sent.
                 try
                 {
@@ -535,6 +540,7 @@ namespace JPK
                     {
                         var responseText = r.ReadToEnd();
                         MessageBox.Show("Wystąpił błąd :" + responseText, "FinishUpload...");
+                        return false;
                       
                     }
                 }
@@ -547,25 +553,28 @@ namespace JPK
             //Obsługa błędów        
             catch (WebException wex)
             {
-                // With no Response, this constructs a StreamReader from null, which throws out of
-                // the catch block.
-                using (var r = new StreamReader(wex?.Response?.GetResponseStream()))
+                // The response text is read only when the exception carries a response.
+                if (wex?.Response != null)
                 {
-                    var responseText = r.ReadToEnd();
+                    using (var r = new StreamReader(wex.Response.GetResponseStream()))
+                    {
+                        var responseText = r.ReadToEnd();
+                    }
                 }
+                return false;
 
             }
 
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+                return false;
             }
 
 
 
-            // This returns true after any exception caught by the outer handlers. Only the
-            // InitUpload error and the blob upload failure return false, so the caller's error
-            // summary counts just those two.
+            // This returns true only when no handler above returned false, so the caller's
+            // error summary counts every failed send.
             return true;
         }
         #endregion
