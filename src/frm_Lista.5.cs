@@ -498,6 +498,7 @@ namespace JPK
                     DataTable dt;
                     dt = BaseData.DajTabele("select s.idpodrzedne from tbl_scalone s inner join tbl_Naglowek n on s.idGlowne = n.id  where s.IdGlowne = " + IdScal, "PozycjePodrzedne");
                     GridEXFormatCondition cond;
+                    this.gridEXLista.RootTable.FormatConditions.Clear();
                     // The first condition paints every row with a non-zero id white. The beige
                     // conditions that follow mark the merged sub-files.
                     cond = new GridEXFormatCondition(gridEXLista.RootTable.Columns["id"], ConditionOperator.NotEqual, 0);

@@ -709,6 +709,12 @@ namespace Janus.Windows.GridEX
             return list.Count - 1;
         }
 
+        public void Clear()
+        {
+            list.Clear();
+            grid.Invalidate();
+        }
+
         internal void StyleOf(GridEXRow r, GridEXColumn c, out Color back, out bool bold)
         {
             back = Color.Empty;
