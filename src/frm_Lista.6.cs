@@ -108,9 +108,9 @@ namespace JPK
 
         public void pobierzUPOiZapisz(string referenceNumber, string sIdNaglowka)
         {
-            // This update applies to every header whose status is 'Wysłany', not just sIdNaglowka.
+            // This update applies only to the header sIdNaglowka, and only while its status is 'Wysłany'.
             // The 200 branch of ZmienStatusUpo reads Podpisany before it moves a row to UPO = 3.
-            string sPodpisany = BaseData.DajWartosc("Update tbl_Naglowek set Podpisany = 1 Where status = 'Wysłany'");
+            string sPodpisany = BaseData.DajWartosc("Update tbl_Naglowek set Podpisany = 1 Where status = 'Wysłany' and id = " + sIdNaglowka);
             var requestUrl = string.Format("Status/{0}", referenceNumber);
             var request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(string.Format("{0}{1}", URI, requestUrl));
             request.Timeout = 30000;
@@ -134,7 +134,7 @@ namespace JPK
                         // either tag is missing, IndexOf gives -1 and Substring throws, which the
                         // general catch below reports.
                         string upoResult = statusResponse.UPO.Substring(statusResponse.UPO.IndexOf("<Potwierdzenie wersjaSchemy"), statusResponse.UPO.IndexOf("</Potwierdzenie>") - statusResponse.UPO.IndexOf("<Potwierdzenie wersjaSchemy") + 16);
-                        System.IO.File.WriteAllText(System.IO.Path.GetTempPath() + "//" + sIdNaglowka + "Upo.xml", statusResponse.UPO);
+                        System.IO.File.WriteAllText(System.IO.Path.GetTempPath() + "//" + sIdNaglowka + "Upo.xml", upoResult);
 
                         System.Xml.XPath.XPathDocument myDoc = new System.Xml.XPath.XPathDocument(System.IO.Path.GetTempPath() + "//" + sIdNaglowka + "Upo.xml");
 
