@@ -158,7 +158,7 @@ namespace JPK
         /// reading the cursor position and freezing redraw.
         /// </summary>
         [DllImport("user32.dll")]
-        public static extern long ClientToScreen(IntPtr hWnd, System.Drawing.Point lpPoint);
+        public static extern long ClientToScreen(IntPtr hWnd, ref System.Drawing.Point lpPoint);
         [DllImport("user32.dll")]
         public static extern long ScreenToClient(IntPtr hWnd, ref System.Drawing.Point lpPoint);
         [DllImport("user32.dll", CharSet = CharSet.Auto, ExactSpelling = true)]
