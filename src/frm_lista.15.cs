@@ -7,6 +7,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO.Compression;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -46,22 +47,22 @@ namespace JPK
                         cmdIn.Parameters.Add("@LpZapisu", SqlDbType.VarChar, 1000).Value = KontoZapis.LpZapisu[i];
                         cmdIn.Parameters.Add("@NrZapisu", SqlDbType.VarChar, 1000).Value = KontoZapis.NrZapisu[i];
                         cmdIn.Parameters.Add("@KodKontaWinien", SqlDbType.VarChar, 1000).Value = KontoZapis.KodKontaWinien[i];
-                        // The amount text has its dot replaced by a comma before
-                        // Convert.ToDecimal, which uses the current culture, so "12.345" only
-                        // reads as 12.345 under a culture whose decimal separator is a comma. An
+                        // The amount text has any comma replaced by a dot before
+                        // Convert.ToDecimal, which uses the invariant culture, so "12.345"
+                        // reads as 12.345 under any current culture. An
                         // empty string is stored as 0, and the value is rounded to 2 places, e.g.
                         // "10.005" becomes 10.00 under banker's rounding.
                         cmdIn.Parameters.Add("@KwotaWinien", SqlDbType.Money, 1000).Value = (KontoZapis.KwotaWinien[i] == String.Empty
                             ? 0
-                            : Math.Round(Convert.ToDecimal(KontoZapis.KwotaWinien[i].Replace(".", ",")), 2));
+                            : Math.Round(Convert.ToDecimal(KontoZapis.KwotaWinien[i].Replace(",", "."), CultureInfo.InvariantCulture), 2));
                         cmdIn.Parameters.Add("@KwotaWinienWaluta", SqlDbType.Money, 1000).Value = (KontoZapis.KwotaWinienWaluta[i] == String.Empty
                             ? 0
-                            : Math.Round(Convert.ToDecimal(KontoZapis.KwotaWinienWaluta[i].Replace(".", ",")), 2));
+                            : Math.Round(Convert.ToDecimal(KontoZapis.KwotaWinienWaluta[i].Replace(",", "."), CultureInfo.InvariantCulture), 2));
                         cmdIn.Parameters.Add("@KodWalutyWinien", SqlDbType.VarChar, 1000).Value = KontoZapis.KodWalutyWinien[i];
                         cmdIn.Parameters.Add("@OpisZapisuWinien", SqlDbType.VarChar, 1000).Value = KontoZapis.OpisZapisuWinien[i];
                         cmdIn.Parameters.Add("@KodKontaMa", SqlDbType.VarChar, 1000).Value = KontoZapis.KodKontaMa[i];
-                        cmdIn.Parameters.Add("@KwotaMa", SqlDbType.Money, 1000).Value = (KontoZapis.KwotaMa[i] == String.Empty ? 0 : Math.Round(Convert.ToDecimal(KontoZapis.KwotaMa[i].Replace(".", ",")), 2));
-                        cmdIn.Parameters.Add("@KwotaMaWaluta", SqlDbType.Money, 1000).Value = (KontoZapis.KwotaMaWaluta[i] == String.Empty ? 0 : Math.Round(Convert.ToDecimal(KontoZapis.KwotaMaWaluta[i].Replace(".", ",")), 2));
+                        cmdIn.Parameters.Add("@KwotaMa", SqlDbType.Money, 1000).Value = (KontoZapis.KwotaMa[i] == String.Empty ? 0 : Math.Round(Convert.ToDecimal(KontoZapis.KwotaMa[i].Replace(",", "."), CultureInfo.InvariantCulture), 2));
+                        cmdIn.Parameters.Add("@KwotaMaWaluta", SqlDbType.Money, 1000).Value = (KontoZapis.KwotaMaWaluta[i] == String.Empty ? 0 : Math.Round(Convert.ToDecimal(KontoZapis.KwotaMaWaluta[i].Replace(",", "."), CultureInfo.InvariantCulture), 2));
                         cmdIn.Parameters.Add("@KodWalutyMa", SqlDbType.VarChar, 1000).Value = KontoZapis.KodWalutyMa[i];
                         cmdIn.Parameters.Add("@OpisZapisuMA", SqlDbType.VarChar, 1000).Value = KontoZapis.OpisZapisuMa[i];
                         cmdIn.Parameters.Add("@IdNaglowka", SqlDbType.VarChar, 1000).Value = sNoweIdNaglowka;
