@@ -58,7 +58,9 @@ namespace JPK
             catch (Exception ex)
             {
                 // If the first insert fails, a second insert records the error message. If that
-                // one fails too, the exception leaves Log.
+                // one fails too, the exception is swallowed so Log never throws to its caller.
+                try
+                {
                 using (SqlConnection cnn = new SqlConnection(BaseData.CurrCnnStr))
                 {
                     using (SqlCommand sCD = new SqlCommand(strExec, cnn))
@@ -74,6 +76,10 @@ namespace JPK
                         sCD.ExecuteNonQuery();
                         cnn.Close();
                     }
+                }
+                }
+                catch
+                {
                 }
             }
         }
