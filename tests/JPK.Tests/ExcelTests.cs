@@ -138,8 +138,10 @@ namespace JPK.Tests
             var lista = Importuj("cmd_JPK_FA_Click", KlientB, Plik("klient_fa_b.xlsx"), Okres("J17", "2023", "III"));
             Udane();
             string id = Naglowek(frm_Lista.TypyJPK.JPK_FA, "J17");
-            var fa = Tabela("select P_2A, KodWaluty, P_13_1, P_14_1W from tbl_fa_Faktura where IdNaglowka = " + id + " order by P_2A");
+            var fa = Tabela("select P_2A, KodWaluty, P_13_1, P_14_1W, RodzajFaktury from tbl_fa_Faktura where IdNaglowka = " + id + " order by P_2A");
             Assert.Equal(new[] { "F/11/2023", "F/12/2023" }, fa.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            // The first row leaves its document type (column 34) empty: an ordinary invoice.
+            Assert.Equal("VAT", fa.Rows[0]["RodzajFaktury"]);
             Assert.Equal(1000m, Convert.ToDecimal(fa.Rows[0]["P_13_1"]));
             Assert.Equal("EUR", fa.Rows[1]["KodWaluty"]);
             Assert.Equal(430m, Convert.ToDecimal(fa.Rows[1]["P_13_1"]));
@@ -155,7 +157,8 @@ namespace JPK.Tests
             string id = Naglowek(frm_Lista.TypyJPK.JPK_KR, "J18");
             var kz = Tabela("select NrZapisu, KodKontaWinien, KodKontaMa from tbl_kr_KontoZapis where IdNaglowka = " + id + " order by NrZapisu");
             Assert.Equal(new[] { "200-1", "300" }, kz.Rows.Cast<DataRow>().Select(r => r[1].ToString()));
-            Assert.Equal("201-1", kz.Rows[1]["KodKontaMa"]);
+            // A credit account longer than eight characters is stored whole.
+            Assert.Equal("201-1-0001", kz.Rows[1]["KodKontaMa"]);
             // An entry's amount is the sum of its debit and credit lines.
             var dz = Tabela("select DziennikKwotaOperacji from tbl_kr_Dziennik where IdNaglowka = " + id + " order by NrZapisuDziennika");
             Assert.Equal(new[] { 2460m, 1230m }, dz.Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r[0])));
@@ -232,8 +235,9 @@ namespace JPK.Tests
             Udane();
             string id = Naglowek(frm_Lista.TypyJPK.JPK_KR, "J22");
             Assert.Equal(2, Tabela("select * from tbl_kr_Dziennik where IdNaglowka = " + id).Rows.Count);
-            var kz = Tabela("select KodKontaWinien from tbl_kr_KontoZapis where IdNaglowka = " + id + " order by LpZapisu");
+            var kz = Tabela("select KodKontaWinien, KodKontaMa from tbl_kr_KontoZapis where IdNaglowka = " + id + " order by LpZapisu");
             Assert.Equal(new[] { "200-1", "300" }, kz.Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            Assert.Equal("201-1-0001", kz.Rows[1]["KodKontaMa"]);
             Assert.Equal(2, Tabela("select * from tbl_kr_ZOiS where IdNaglowka = " + id).Rows.Count);
             Assert.Equal(2, Szczegoly(lista, id, "gridEX_kr_KontoZapis"));
         }
