@@ -516,7 +516,7 @@ namespace JPK
 
         #region Ustawienia użytkownika ([Podmiot] i [Ustawienia] w pliku ini)
         /// <summary>
-        /// Klucze sekcji [Podmiot] czytane przy imporcie (frm_Lista.29.cs) i pola, które je edytują.
+        /// Klucze sekcji [Podmiot] czytane przy imporcie (frm_Lista.NaglowkiIKorekty.cs) i pola, które je edytują.
         /// </summary>
         private Dictionary<string, EditBox> PolaPodmiotu()
         {
