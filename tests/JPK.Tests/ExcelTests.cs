@@ -68,7 +68,7 @@ namespace JPK.Tests
         });
 
         [Fact]
-        public void J13_KlientA_V7M1_Sprzedaz()
+        public void KlientA_V7M1_Sprzedaz()
         {
             var lista = Importuj("cmd_JPK_V7_Click", KlientA, Wersja("JPK_V7M(1)"), Plik("klient_v7m1_sprzedaz.xlsx"), Okres("J13"));
             Udane();
@@ -82,7 +82,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J14_KlientA_V7M2_Sprzedaz()
+        public void KlientA_V7M2_Sprzedaz()
         {
             var lista = Importuj("cmd_JPK_V7_Click", KlientA, Wersja("JPK_V7M(2)"), Plik("klient_v7m2_sprzedaz.xlsx"), Okres("J14"));
             Udane();
@@ -96,7 +96,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J15_J45_KlientA_VAT_ZakupZDanymiGUS()
+        public void KlientA_VAT_ZakupZDanymiGUS()
         {
             var lista = Importuj("cmd_JPK_Click", KlientA, Wersja("JPK_V7M(2)"), Plik("klient_vat_zakup.xlsx"), Okres("J15"));
             Udane();
@@ -118,7 +118,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J16_KlientA_FA()
+        public void KlientA_FA()
         {
             var lista = Importuj("cmd_JPK_FA_Click", KlientA, Wersja("JPK_V7M(1)"), Plik("klient_fa.xls"), Okres("J16", "2023", "III", "Oddział J16"));
             Udane();
@@ -133,7 +133,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J17_KlientB_FA_Waluta()
+        public void KlientB_FA_Waluta()
         {
             var lista = Importuj("cmd_JPK_FA_Click", KlientB, Plik("klient_fa_b.xlsx"), Okres("J17", "2023", "III"));
             Udane();
@@ -150,7 +150,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J18_Klient_KR()
+        public void Klient_KR()
         {
             var lista = Importuj("cmd_JPK_KR_Click", KlientA, Wersja("JPK_V7M(1)"), Plik("klient_kr.xlsx"), Okres("J18", "2023", "III"));
             Udane();
@@ -187,7 +187,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J19_StandardowyJPK_VAT()
+        public void StandardowyJPK_VAT()
         {
             var lista = Importuj("cmd_JPK_Click", "mnu_wczytajExcelStandard", Okres("J19"), Plik("standard_vat.xlsx"));
             Udane();
@@ -201,7 +201,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J20_StandardowyJPK_V7()
+        public void StandardowyJPK_V7()
         {
             var lista = Importuj("cmd_JPK_V7_Click", "mnu_wczytajExcelStandard", Okres("J20"), Plik("standard_v7.xlsx"));
             Udane();
@@ -215,7 +215,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J21_StandardowyJPK_FA()
+        public void StandardowyJPK_FA()
         {
             var lista = Importuj("cmd_JPK_FA_Click", "mnu_wczytajExcelStandard", Okres("J21"), Plik("standard_fa.xlsx"));
             Udane();
@@ -229,7 +229,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J22_StandardowyJPK_KR()
+        public void StandardowyJPK_KR()
         {
             var lista = Importuj("cmd_JPK_KR_Click", "mnu_wczytajExcelStandard", Okres("J22"), Plik("standard_kr.xlsx"));
             Udane();
@@ -254,7 +254,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J43_EksportSzczegolowDoArkusza()
+        public void EksportSzczegolowDoArkusza()
         {
             var lista = Importuj("cmd_JPK_Click", "mnu_wczytajExcelStandard", Okres("J43"), Plik("standard_vat.xlsx"));
             Udane();

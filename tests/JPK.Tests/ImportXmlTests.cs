@@ -9,7 +9,7 @@ using Xunit;
 namespace JPK.Tests
 {
     /// <summary>
-    /// J07–J12 and J48: the list window's "import from XML" menu handler on one sample file of
+    /// The list window's "import from XML" menu handler on one sample file of
     /// each kind (tests/data/xml), the period/sender dialog answered through its own controls, then
     /// the rows in the database and the header's details.
     /// </summary>
@@ -81,7 +81,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J07_ImportV7_MiK_ObieGeneracje()
+        public void ImportV7_MiK_ObieGeneracje()
         {
             string v7k1 = null;
             foreach (var plik in new[] { "JPK_V7K_1.xml", "JPK_V7M_1.xml", "JPK_V7K_2.xml", "JPK_V7M_2.xml" })
@@ -106,7 +106,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J08_ImportJPK_VAT_2i3_OkresBiezacyZOkna()
+        public void ImportJPK_VAT_2i3_OkresBiezacyZOkna()
         {
             foreach (var plik in new[] { "JPK_VAT_2.xml", "JPK_VAT_3.xml" })
             {
@@ -125,7 +125,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J09_ImportJPK_FA_2i3()
+        public void ImportJPK_FA_2i3()
         {
             string id = Importuj("cmd_JPK_FA_Click", "JPK_FA_2.xml");
             Naglowek(id, frm_Lista.TypyJPK.JPK_FA, "JPK_FA_2.xml");
@@ -144,7 +144,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J10_ImportJPK_MAG()
+        public void ImportJPK_MAG()
         {
             string id = Importuj("cmd_JPK_MAG_Click", "JPK_MAG_1.xml");
             Naglowek(id, frm_Lista.TypyJPK.JPK_MAG, "JPK_MAG_1.xml");
@@ -157,7 +157,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J11_ImportJPK_KR()
+        public void ImportJPK_KR()
         {
             string id = Importuj("cmd_JPK_KR_Click", "JPK_KR_1.xml");
             Naglowek(id, frm_Lista.TypyJPK.JPK_KR, "JPK_KR_1.xml");
@@ -167,7 +167,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J12_ImportVAT_UE_PotemKorektaVAT_UEK()
+        public void ImportVAT_UE_PotemKorektaVAT_UEK()
         {
             string ue = Importuj("cmd_JPK_VAT_UE_Click", "VAT-UE_5.xml");
             Naglowek(ue, frm_Lista.TypyJPK.VAT_UE, "VAT-UE_5.xml");

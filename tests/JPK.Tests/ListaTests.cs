@@ -65,7 +65,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J01_OknoListyPrzelaczaRodzajJPK()
+        public void OknoListyPrzelaczaRodzajJPK()
         {
             s.WUI(() =>
             {
@@ -85,7 +85,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J02_FiltryListy()
+        public void FiltryListy()
         {
             s.WUI(() =>
             {
@@ -135,7 +135,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J03_SzczegolyNaglowkaIPowrot()
+        public void SzczegolyNaglowkaIPowrot()
         {
             s.WUI(() =>
             {
@@ -170,7 +170,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J04_UsuwanieNaglowkow()
+        public void UsuwanieNaglowkow()
         {
             s.WUI(() =>
             {
@@ -193,7 +193,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J05_OtwarciePlikuWejsciowego()
+        public void OtwarciePlikuWejsciowego()
         {
             s.WUI(() =>
             {
@@ -216,7 +216,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J06_EdycjaNaglowka()
+        public void EdycjaNaglowka()
         {
             s.WUI(() =>
             {
@@ -251,7 +251,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J25_EdycjaWierszyZapisEnterem()
+        public void EdycjaWierszyZapisEnterem()
         {
             s.WUI(() =>
             {
@@ -287,7 +287,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J31_UsuniecieWczytanychPozycji()
+        public void UsuniecieWczytanychPozycji()
         {
             s.WUI(() =>
             {
@@ -314,7 +314,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J44_KatalogiNaglowkow()
+        public void KatalogiNaglowkow()
         {
             s.WUI(() =>
             {

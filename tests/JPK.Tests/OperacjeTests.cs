@@ -13,7 +13,7 @@ using Xunit;
 namespace JPK.Tests
 {
     /// <summary>
-    /// Data operations of the list window (J23, J24, J26–J30, J32, J55) on headers imported by the
+    /// Data operations of the list window on headers imported by the
     /// program's own XML import. Each test uses its own sender, so the shared database holds no surprises.
     /// </summary>
     [Collection("Program")]
@@ -72,7 +72,7 @@ namespace JPK.Tests
         static string[] Kolumna(string sql) => BaseData.DajTabele(sql, "t").Rows.Cast<DataRow>().Select(r => r[0].ToString()).ToArray();
 
         [Fact]
-        public void J32_ScalenieZaSprawdzeniemLicencji()
+        public void ScalenieZaSprawdzeniemLicencji()
         {
             s.WUI(() =>
             {
@@ -123,7 +123,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J30_PrzeliczenieDeklaracjiZaokraglaJakPoproszono()
+        public void PrzeliczenieDeklaracjiZaokraglaJakPoproszono()
         {
             s.WUI(() =>
             {
@@ -181,7 +181,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J29_BuforPrzeniesienieIPrzypisanieDoOkresu()
+        public void BuforPrzeniesienieIPrzypisanieDoOkresu()
         {
             s.WUI(() =>
             {
@@ -262,7 +262,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J26_SrodekTrwalyIJegoCofniecie()
+        public void SrodekTrwalyIJegoCofniecie()
         {
             s.WUI(() =>
             {
@@ -297,7 +297,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J27_WypelnienieOkresuZaznaczonychZakupow()
+        public void WypelnienieOkresuZaznaczonychZakupow()
         {
             s.WUI(() =>
             {
@@ -321,7 +321,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J28_OkresFakturyKorygowanej()
+        public void OkresFakturyKorygowanej()
         {
             s.WUI(() =>
             {
@@ -347,7 +347,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J23_KonwersjaVAT2NaWariant3()
+        public void KonwersjaVAT2NaWariant3()
         {
             s.WUI(() =>
             {
@@ -382,7 +382,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J24_KorektaWyslanegoINowyNaglowekOkresu()
+        public void KorektaWyslanegoINowyNaglowekOkresu()
         {
             s.WUI(() =>
             {
@@ -424,7 +424,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J55_SzczegolyNumerujaWierszeOdNowa()
+        public void SzczegolyNumerujaWierszeOdNowa()
         {
             s.WUI(() =>
             {

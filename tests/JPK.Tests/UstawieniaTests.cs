@@ -13,8 +13,8 @@ using Xunit;
 namespace JPK.Tests
 {
     /// <summary>
-    /// The settings window as the main menu opens it: users (J46), taxpayer data and settings (J47),
-    /// the licence server (J49), the licence data and the list window's licence check (J50), the log (J51).
+    /// The settings window as the main menu opens it: users, taxpayer data and settings,
+    /// the licence server, the licence data and the list window's licence check, the log.
     /// </summary>
     [Collection("Program")]
     public class UstawieniaTests
@@ -23,7 +23,7 @@ namespace JPK.Tests
         public UstawieniaTests(Srodowisko s) { this.s = s; }
 
         [Fact]
-        public void J46_UzytkownikDodanyZUprawnieniamiEdytowanyZHaslemIUsuniety()
+        public void UzytkownikDodanyZUprawnieniamiEdytowanyZHaslemIUsuniety()
         {
             string ini = File.ReadAllText(BaseData.GlbalIni);
             try
@@ -100,7 +100,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J46_BezUprawnienWidacTylkoSiebieISiebieNieMoznaUsunac()
+        public void BezUprawnienWidacTylkoSiebieISiebieNieMoznaUsunac()
         {
             long idPrzed = DaneUsera.Id, uprPrzed = DaneUsera.Uprawnienia;
             string id = Convert.ToString(Wartosc("insert into tbl_Uzytkownicy (Nazwisko, Imie, Login, Uprawnienia, Akt) values (@p, @p, @p, 0, 1); select SCOPE_IDENTITY()", "gosc"));
@@ -150,7 +150,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J47_DanePodatnikaUstawieniaIFirmaPoPonownymUruchomieniu()
+        public void DanePodatnikaUstawieniaIFirmaPoPonownymUruchomieniu()
         {
             string ini = File.ReadAllText(BaseData.GlbalIni);
             string[] pola = { "DomyslnyNadawca", "DomyslnyOddzial", "ZezwolNaZmiany", "ZezwolZakupDoBuforaDodatnie", "ZezwolZakupDoBuforaUjemne", "ZezwolSprzedazDoBuforaDodatnie", "ZezwolSprzedazDoBuforaUjemne", "BramkaMF", "SciezkaKluczaMF" };
@@ -249,7 +249,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J49_SerwerLicencjiOdmawiaIZerujeDaty()
+        public void SerwerLicencjiOdmawiaIZerujeDaty()
         {
             CrmLicencja.DataWygasniecia = new DateTime(2099, 12, 31);
             Exception err = null;
@@ -262,7 +262,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J50_OknoLicencjiZapisujeDaneALicencjaNadalNiewazna()
+        public void OknoLicencjiZapisujeDaneALicencjaNadalNiewazna()
         {
             string ini = File.ReadAllText(BaseData.GlbalIni);
             string klucz = Guid.NewGuid().ToString();
@@ -312,7 +312,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J51_LogZapisujeTblLogIPasekStanu()
+        public void LogZapisujeTblLogIPasekStanu()
         {
             s.WUI(() =>
             {
@@ -320,7 +320,7 @@ namespace JPK.Tests
                 var w = OstatniLog();
                 Assert.Equal("Wpis testowy", w[0]);
                 Assert.Equal("szczegóły", w[1]);
-                Assert.EndsWith("()->J51_LogZapisujeTblLogIPasekStanu()", w[2]);
+                Assert.EndsWith("()->LogZapisujeTblLogIPasekStanu()", w[2]);
                 Assert.Equal(BaseData.ZalogowanyUzytkownik, w[3]);
 
                 log.StatusBar("Import zakończony");

@@ -160,7 +160,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J35_PodpisInitUploadCertyfikatem()
+        public void PodpisInitUploadCertyfikatem()
         {
             s.WUI(() =>
             {
@@ -187,7 +187,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J37_WyslijZaSprawdzeniemLicencji()
+        public void WyslijZaSprawdzeniemLicencji()
         {
             s.WUI(() =>
             {
@@ -209,7 +209,7 @@ namespace JPK.Tests
         // Anulowany wybór certyfikatu: własne sprawdzenie programu ("Plik nie został podpisany"), w bazie
         // zostaje niepodpisany InitUpload, a bramka odrzuca go przy wysyłce.
         [Fact]
-        public void J35_J37_NiepodpisanyNieZostajeWyslany()
+        public void NiepodpisanyNieZostajeWyslany()
         {
             s.WUI(() =>
             {
@@ -230,7 +230,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J36_PodpisWZewnetrznejAplikacji()
+        public void PodpisWZewnetrznejAplikacji()
         {
             string doPodpisu = Path.Combine(s.Katalog, "InitUpload_zewn.xml"), podpisany = Path.Combine(s.Katalog, "InitUpload_zewn_podpisany.xml");
             s.WUI(() =>
@@ -275,7 +275,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J38_PodpiszIWyslijZaSprawdzeniemLicencji()
+        public void PodpiszIWyslijZaSprawdzeniemLicencji()
         {
             s.WUI(() =>
             {
@@ -293,7 +293,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J39_J40_PobierzIPokazUPO()
+        public void PobierzIPokazUPO()
         {
             s.WUI(() =>
             {

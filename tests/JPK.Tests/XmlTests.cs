@@ -57,7 +57,7 @@ namespace JPK.Tests
         [InlineData("cmd_JPK_KR_Click", "JPK_KR_1.xml", "Schemat_JPK_KR(1)_v1-0.xsd")]
         [InlineData("cmd_JPK_VAT_UE_Click", "VAT-UE_5.xml", "schemat_VAT_UE.xsd")]
         [InlineData("cmd_JPK_VAT_UE_Click", "VAT-UEK_5.xml", "VAT-UEK(5)_v2-1E.xsd")]
-        public void J33_J34_J41_ImportPodgladZapisWalidacja(string przycisk, string probka, string schemat)
+        public void ImportPodgladZapisWalidacja(string przycisk, string probka, string schemat)
         {
             string zapis = Path.Combine(s.Katalog, "zapis_" + probka);
             s.WUI(() =>
@@ -82,7 +82,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J33_J34_BezZaznaczeniaIAnulowanyZapis()
+        public void BezZaznaczeniaIAnulowanyZapis()
         {
             s.WUI(() =>
             {
@@ -101,7 +101,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J41_J42_OknoWalidacjiBlednyPlikLogIEksport()
+        public void OknoWalidacjiBlednyPlikLogIEksport()
         {
             s.WUI(() =>
             {
@@ -125,7 +125,7 @@ namespace JPK.Tests
         }
 
         [Fact]
-        public void J41_Walidacja0BlednyPlik()
+        public void Walidacja0BlednyPlik()
         {
             s.WUI(() =>
             {
