@@ -643,7 +643,8 @@ namespace JPK
                 Delegate sampleDelegate = (Delegate)ooo;
                 // The four values go to the callback by position, so its parameters must be month,
                 // company, branch, year in that order. A callback with a different parameter count
-                // or types throws; the catch below then leaves the dialog open with no result set.
+                // or types throws; the catch below then shows the error and leaves the dialog open
+                // with no result set.
                 sampleDelegate.Method.Invoke(sampleDelegate.Target, args);
 
                 // DialogResult is set only after the callback returns without throwing.
@@ -652,8 +653,7 @@ namespace JPK
             }
             catch (Exception ex)
             {
-                Exception blad = ex.InnerException != null ? ex.InnerException : ex;
-                MessageBox.Show(this, blad.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(this, (ex.InnerException ?? ex).Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

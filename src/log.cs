@@ -61,22 +61,22 @@ namespace JPK
                 // one fails too, the exception is swallowed so Log never throws to its caller.
                 try
                 {
-                using (SqlConnection cnn = new SqlConnection(BaseData.CurrCnnStr))
-                {
-                    using (SqlCommand sCD = new SqlCommand(strExec, cnn))
+                    using (SqlConnection cnn = new SqlConnection(BaseData.CurrCnnStr))
                     {
-                        sCD.Parameters.Add("@Data", SqlDbType.DateTime, 50).Value = System.DateTime.Now;
-                        sCD.Parameters.Add("@Text", SqlDbType.VarChar, 5000).Value = "Błąd podczas tworzenia logu :" + ex.Message;
-                        sCD.Parameters.Add("@Text2", SqlDbType.VarChar, 5000).Value = text2;
-                        sCD.Parameters.Add("@Metoda", SqlDbType.VarChar, 5000).Value = methodsName + "()->" + caller + "()";
-                        sCD.Parameters.Add("@Linia", SqlDbType.VarChar, 5000).Value = lineNumber;
-                        sCD.Parameters.Add("@User", SqlDbType.VarChar, 5000).Value = BaseData.ZalogowanyUzytkownik;
+                        using (SqlCommand sCD = new SqlCommand(strExec, cnn))
+                        {
+                            sCD.Parameters.Add("@Data", SqlDbType.DateTime, 50).Value = System.DateTime.Now;
+                            sCD.Parameters.Add("@Text", SqlDbType.VarChar, 5000).Value = "Błąd podczas tworzenia logu :" + ex.Message;
+                            sCD.Parameters.Add("@Text2", SqlDbType.VarChar, 5000).Value = text2;
+                            sCD.Parameters.Add("@Metoda", SqlDbType.VarChar, 5000).Value = methodsName + "()->" + caller + "()";
+                            sCD.Parameters.Add("@Linia", SqlDbType.VarChar, 5000).Value = lineNumber;
+                            sCD.Parameters.Add("@User", SqlDbType.VarChar, 5000).Value = BaseData.ZalogowanyUzytkownik;
 
-                        cnn.Open();
-                        sCD.ExecuteNonQuery();
-                        cnn.Close();
+                            cnn.Open();
+                            sCD.ExecuteNonQuery();
+                            cnn.Close();
+                        }
                     }
-                }
                 }
                 catch
                 {
