@@ -70,11 +70,12 @@ namespace JPK
 				dataTable.Rows.Clear();
 			}
 			string text2 = "";
-			if (array[2, 1]?.ToString() == "Business Unit")
+			string sRodzaj = (array != null && array.GetLength(0) >= 2) ? array[2, 1]?.ToString() : null;
+			if (sRodzaj == "Business Unit")
 			{
 				text2 = "Sprzedaz";
 			}
-			if (array[2, 1]?.ToString() == "Supplier")
+			if (sRodzaj == "Supplier")
 			{
 				text2 = "Zakup";
 			}

@@ -84,11 +84,12 @@ namespace JPK
             string sTypFaktury = "";
             // The file type is taken from the header text in row 2, column 1. Any other text stops
             // the import before any row is read, and data rows start at row 3.
-            if (value2_array[2, 1].ToString() == "Business Unit")
+            string sRodzaj = (value2_array != null && value2_array.GetLength(0) >= 2) ? value2_array[2, 1]?.ToString() : null;
+            if (sRodzaj == "Business Unit")
             {
                 sTypFaktury = "Sprzedaz";
             }
-            if (value2_array[2, 1].ToString() == "Supplier")
+            if (sRodzaj == "Supplier")
             {
                 sTypFaktury = "Zakup";
             }
@@ -594,6 +595,7 @@ namespace JPK
 
 
                             }
+                            iIdNaglowkaGlobal = Convert.ToInt32(idDeklaracji);
 
                             // Column 4 is the supplier tax number, column 1 the name and column 2
                             // the address, read into the variable sRegon. An empty tax number
@@ -987,9 +989,9 @@ namespace JPK
                                     drZakup["K_36"] = 0;
 
 
-                                    // The header renumbered here is iIdNaglowkaGlobal, which is
-                                    // only assigned in the sales loop of this method. The
-                                    // renumbering runs before the new row is added.
+                                    // The header renumbered here is iIdNaglowkaGlobal, the
+                                    // purchase row's header set above. The renumbering
+                                    // runs before the new row is added.
                                     Arkusz a = new Arkusz(tp_TypJPK);
                                     a.PrzeliczLP(iIdNaglowkaGlobal.ToString());
                                     a = null;

@@ -101,7 +101,7 @@ namespace JPK
         private void gridEXZakup_KeyDown(object sender, KeyEventArgs e)
         {
 
-            if ((Control.ModifierKeys & Keys.Control) != 0)
+            if ((Control.ModifierKeys & Keys.Control) != 0 && gridEXZakup.CurrentRow != null)
             {
                 if (gridEXZakup.CurrentRow.IsChecked)
                 {
@@ -116,7 +116,7 @@ namespace JPK
 
         private void gridEXSprzedaz_KeyDown(object sender, KeyEventArgs e)
         {
-            if ((Control.ModifierKeys & Keys.Control) != 0)
+            if ((Control.ModifierKeys & Keys.Control) != 0 && gridEXSprzedaz.CurrentRow != null)
             {
                 if (gridEXSprzedaz.CurrentRow.IsChecked)
                 {

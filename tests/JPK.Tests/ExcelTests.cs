@@ -95,6 +95,18 @@ namespace JPK.Tests
             Assert.Equal(2, Szczegoly(lista, id, "gridEX_V7_Sprzedaz"));
         }
 
+        // Purchases in a fresh window: the declaration of the header the rows went to is rounded to whole PLN.
+        [Fact]
+        public void KlientA_V7M2_Zakup()
+        {
+            s.WUI(() => BaseData.DajOkno(BaseData.E_Okna.Lista)?.Close());
+            Importuj("cmd_JPK_V7_Click", KlientA, Wersja("JPK_V7M(2)"), Plik("klient_v7m2_zakup.xlsx"), Okres("V7M2_Z"));
+            Udane();
+            string id = Naglowek(frm_Lista.TypyJPK.JPK_V7, "V7M2_Z");
+            Assert.Equal(321m, Convert.ToDecimal(BaseData.DajWartosc("select P_43 from tbl_v7_Deklaracja where IdNaglowka = " + id)));
+            Assert.Equal("0", BaseData.DajWartosc("select count(*) from tbl_v7_Deklaracja where IdNaglowka = 0"));
+        }
+
         [Fact]
         public void KlientA_VAT_ZakupZDanymiGUS()
         {
