@@ -132,36 +132,36 @@ namespace JPK
                     drA["DataWystawienia"] = valueArray_sprzedaz.GetValue(i, 5) == null ? DBNull.Value : valueArray_sprzedaz.GetValue(i, 5);  //Data wystawienia
                     drA["DataSprzedazy"] = valueArray_sprzedaz.GetValue(i, 6) == null ? DBNull.Value : valueArray_sprzedaz.GetValue(i, 6);  //Data sprzedaży
                     for (int l = 10; l < 40; l++) drA["K_" + l.ToString()] = 0;
-                    drA["K_10"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 7).ToString().Replace(".", ","));
-                    drA["K_11"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 8).ToString().Replace(".", ","));
-                    drA["K_12"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 9).ToString().Replace(".", ","));
-                    drA["K_13"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 10).ToString().Replace(".", ","));
-                    drA["K_14"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 11).ToString().Replace(".", ","));
-                    drA["K_15"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 12).ToString().Replace(".", ","));
-                    drA["K_16"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 13).ToString().Replace(".", ","));
-                    drA["K_17"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 14).ToString().Replace(".", ","));
-                    drA["K_18"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 15).ToString().Replace(".", ","));
-                    drA["K_19"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 16).ToString().Replace(".", ","));
-                    drA["K_20"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 17).ToString().Replace(".", ","));
-                    drA["K_21"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 18).ToString().Replace(".", ","));
-                    drA["K_22"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 19).ToString().Replace(".", ","));
-                    drA["K_23"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 20).ToString().Replace(".", ","));
-                    drA["K_24"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 21).ToString().Replace(".", ","));
-                    drA["K_25"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 22).ToString().Replace(".", ","));
-                    drA["K_26"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 23).ToString().Replace(".", ","));
-                    drA["K_27"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 24).ToString().Replace(".", ","));
-                    drA["K_28"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 25).ToString().Replace(".", ","));
-                    drA["K_29"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 26).ToString().Replace(".", ","));
-                    drA["K_30"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 27).ToString().Replace(".", ","));
-                    drA["K_31"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 28).ToString().Replace(".", ","));
-                    drA["K_32"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 29).ToString().Replace(".", ","));
-                    drA["K_33"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 30).ToString().Replace(".", ","));
-                    drA["K_34"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 31).ToString().Replace(".", ","));
-                    drA["K_35"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 32).ToString().Replace(".", ","));
-                    drA["K_36"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 33).ToString().Replace(".", ","));
-                    drA["K_37"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 34).ToString().Replace(".", ","));
-                    drA["K_38"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 35).ToString().Replace(".", ","));
-                    drA["K_39"] = Convert.ToDouble(valueArray_sprzedaz.GetValue(i, 36).ToString().Replace(".", ","));
+                    drA["K_10"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 7) ?? "0").ToString().Replace(".", ","));
+                    drA["K_11"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 8) ?? "0").ToString().Replace(".", ","));
+                    drA["K_12"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 9) ?? "0").ToString().Replace(".", ","));
+                    drA["K_13"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 10) ?? "0").ToString().Replace(".", ","));
+                    drA["K_14"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 11) ?? "0").ToString().Replace(".", ","));
+                    drA["K_15"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 12) ?? "0").ToString().Replace(".", ","));
+                    drA["K_16"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 13) ?? "0").ToString().Replace(".", ","));
+                    drA["K_17"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 14) ?? "0").ToString().Replace(".", ","));
+                    drA["K_18"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 15) ?? "0").ToString().Replace(".", ","));
+                    drA["K_19"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 16) ?? "0").ToString().Replace(".", ","));
+                    drA["K_20"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 17) ?? "0").ToString().Replace(".", ","));
+                    drA["K_21"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 18) ?? "0").ToString().Replace(".", ","));
+                    drA["K_22"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 19) ?? "0").ToString().Replace(".", ","));
+                    drA["K_23"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 20) ?? "0").ToString().Replace(".", ","));
+                    drA["K_24"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 21) ?? "0").ToString().Replace(".", ","));
+                    drA["K_25"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 22) ?? "0").ToString().Replace(".", ","));
+                    drA["K_26"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 23) ?? "0").ToString().Replace(".", ","));
+                    drA["K_27"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 24) ?? "0").ToString().Replace(".", ","));
+                    drA["K_28"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 25) ?? "0").ToString().Replace(".", ","));
+                    drA["K_29"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 26) ?? "0").ToString().Replace(".", ","));
+                    drA["K_30"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 27) ?? "0").ToString().Replace(".", ","));
+                    drA["K_31"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 28) ?? "0").ToString().Replace(".", ","));
+                    drA["K_32"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 29) ?? "0").ToString().Replace(".", ","));
+                    drA["K_33"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 30) ?? "0").ToString().Replace(".", ","));
+                    drA["K_34"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 31) ?? "0").ToString().Replace(".", ","));
+                    drA["K_35"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 32) ?? "0").ToString().Replace(".", ","));
+                    drA["K_36"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 33) ?? "0").ToString().Replace(".", ","));
+                    drA["K_37"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 34) ?? "0").ToString().Replace(".", ","));
+                    drA["K_38"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 35) ?? "0").ToString().Replace(".", ","));
+                    drA["K_39"] = Convert.ToDouble((valueArray_sprzedaz.GetValue(i, 36) ?? "0").ToString().Replace(".", ","));
                     _Ds.Tables["Sprzedaz"].Rows.Add(drA);
                 }
             }
@@ -215,15 +215,15 @@ namespace JPK
                     drA["DataWplywu"] = valueArray_zakup.GetValue(i, 6) == null ? DBNull.Value : valueArray_zakup.GetValue(i, 6);  //Data wpływu
                     for (int l = 43; l < 51; l++) drA["K_" + l.ToString()] = 0;
                     // The same text-based conversion as for sales is used here. An empty amount
-                    // cell ends the purchase import for the remaining rows.
-                    drA["K_43"] = Convert.ToDouble(valueArray_zakup.GetValue(i, 7).ToString().Replace(".", ","));
-                    drA["K_44"] = Convert.ToDouble(valueArray_zakup.GetValue(i, 8).ToString().Replace(".", ","));
-                    drA["K_45"] = Convert.ToDouble(valueArray_zakup.GetValue(i, 9).ToString().Replace(".", ","));
-                    drA["K_46"] = Convert.ToDouble(valueArray_zakup.GetValue(i, 10).ToString().Replace(".", ","));
-                    drA["K_47"] = Convert.ToDouble(valueArray_zakup.GetValue(i, 11).ToString().Replace(".", ","));
-                    drA["K_48"] = Convert.ToDouble(valueArray_zakup.GetValue(i, 12).ToString().Replace(".", ","));
-                    drA["K_49"] = Convert.ToDouble(valueArray_zakup.GetValue(i, 13).ToString().Replace(".", ","));
-                    drA["K_50"] = Convert.ToDouble(valueArray_zakup.GetValue(i, 14).ToString().Replace(".", ","));
+                    // cell counts as 0.
+                    drA["K_43"] = Convert.ToDouble((valueArray_zakup.GetValue(i, 7) ?? "0").ToString().Replace(".", ","));
+                    drA["K_44"] = Convert.ToDouble((valueArray_zakup.GetValue(i, 8) ?? "0").ToString().Replace(".", ","));
+                    drA["K_45"] = Convert.ToDouble((valueArray_zakup.GetValue(i, 9) ?? "0").ToString().Replace(".", ","));
+                    drA["K_46"] = Convert.ToDouble((valueArray_zakup.GetValue(i, 10) ?? "0").ToString().Replace(".", ","));
+                    drA["K_47"] = Convert.ToDouble((valueArray_zakup.GetValue(i, 11) ?? "0").ToString().Replace(".", ","));
+                    drA["K_48"] = Convert.ToDouble((valueArray_zakup.GetValue(i, 12) ?? "0").ToString().Replace(".", ","));
+                    drA["K_49"] = Convert.ToDouble((valueArray_zakup.GetValue(i, 13) ?? "0").ToString().Replace(".", ","));
+                    drA["K_50"] = Convert.ToDouble((valueArray_zakup.GetValue(i, 14) ?? "0").ToString().Replace(".", ","));
                     _Ds.Tables["Zakup"].Rows.Add(drA);
                 }
             }

@@ -290,12 +290,16 @@ namespace JPK.Tests
             }
         }
 
+        // The second sales row has no K_15 and the second purchase row no K_47: both count as 0.
         [Fact]
-        public void ArkuszBezWymaganejKwotyDajeKomunikatProgramu()
+        public void StandardowyJPK_VAT_PustaKwotaToZero()
         {
             Importuj("cmd_JPK_Click", "mnu_wczytajExcelStandard", Okres("Arkusz"), Plik("standard_vat_brak_kwoty.xlsx"));
-            Assert.Contains(Dialogi.Komunikaty, k => k.StartsWith("Podczas importu arkusza sprzedażowego napotkano błąd"));
-            Assert.Contains("Opereacja zakończona z błędem....", Dialogi.Komunikaty);
+            Udane();
+            string id = Naglowek(frm_Lista.TypyJPK.JPK_VAT, "Arkusz");
+            var sp = Tabela("select K_15, K_16 from tbl_Sprzedaz where IdNaglowka = " + id + " order by LpSprzedazy");
+            Assert.Equal(new[] { 0m, 16m }, new[] { Convert.ToDecimal(sp.Rows[1]["K_15"]), Convert.ToDecimal(sp.Rows[1]["K_16"]) });
+            Assert.Equal(0m, Convert.ToDecimal(BaseData.DajWartosc("select K_47 from tbl_Zakup where IdNaglowka = " + id + " and DowodZakupu = 'Z/11/2023'")));
         }
     }
 }
